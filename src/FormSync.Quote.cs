@@ -1,0 +1,198 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Google.Apis.Auth.OAuth2;
+using Google.Apis.Calendar.v3;
+using Google.Apis.Calendar.v3.Data;
+using Google.Apis.Services;
+using log4net.Appender;
+using log4net.Layout;
+using log4net.Core;
+using log4net;
+using System.Globalization;
+using log4net.Repository.Hierarchy;
+using Google.Apis.Util;
+using System.Data.Odbc;
+using System.Data;
+using Google.Apis.Util.Store;
+using Google.Apis.Auth.OAuth2.Flows;
+using Google.Apis.Requests;
+
+namespace AgendaSync
+{
+    public partial class FormSync : Form
+    {
+		/// <summary>
+		/// Cancels the online event of each appointment whose doctor in appunta no longer matches
+		/// the one recorded in its appucale link row, when the new doctor has no active user. Each
+		/// failure is handled per row, so one bad event does not stop the rest.
+		/// </summary>
+		private void ControlloMediciFuoriSincro()
+        {
+            try
+            {
+                Google.Apis.Calendar.v3.Data.Event eventCalendar;
+                DateTime DataEConsole = DateTime.Now;
+                // HotCont stays 0 here and DataEConsole is fixed at entry; both are only passed to
+                // ControlloQuota before every API call.
+                int HotCont = 0;
+                DataSetUser.appucaleRow Staap = null;
+
+                #region Controllo appuntamenti medici non sincronizzati
+                bgWorker.ReportProgress(percentuale++, "Controllo appuntamenti medici non sincronizzati - " + DateTime.Now.ToString(dtFormat));
+                // Only rows with a blank controllo are examined; Trim throws if controllo is null,
+                // and that is caught by the outer handler, ending the whole check.
+                foreach (var appu in dataSetUser1.appunta.Where(x => String.IsNullOrEmpty(x.controllo.Trim())))
+                {
+                    // The link row is matched on db_xxcode; with duplicates only the first is
+                    // used.
+                    Staap = dataSetUser1.appucale.Where(x => x.db_xxcode == appu.db_xxcode).FirstOrDefault();
+                    // Both calendar id and event id are required because the Get and Update calls
+                    // address the event by the pair.
+                    if (  Staap != null &&
+                            appu.db_apmedic != Staap.db_apmedic &&
+                            !String.IsNullOrEmpty(Staap.db_caidcal) &&
+                            !String.IsNullOrEmpty(Staap.db_caid) &&
+                            dataSetConfig1.Utenti.Where(x => x.attivo && x.medico == appu.db_apmedic).Count() <= 0
+                        )
+                    {
+                        try
+                        {
+                            ControlloQuota(HotCont, DataEConsole);
+
+                            getRequest = service.Events.Get(Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
+
+                            getRequest.TimeZone = Program.timeZone;
+
+                            eventCalendar = getRequest.Execute();
+
+                            // An event already cancelled online is skipped and its link row is
+                            // left in place.
+                            if (eventCalendar.Status == "cancelled")
+                                continue;
+                            // ExtendedProperties or Shared being null throws here and goes to the
+                            // failure branch below.
+                            eventCalendar.ExtendedProperties.Shared["pixel"] = "RES";
+
+                            eventCalendar.Status = "cancelled";
+                            // The sequence is the stored db_caseque plus one, e.g. stored 3 sends
+                            // 4.
+                            eventCalendar.Sequence = (int)Staap.db_caseque + 1;
+
+                            updateReq = service.Events.Update(eventCalendar, Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
+
+                            eventCalendar = updateReq.Execute();
+                            apCancellatiOn++;
+
+                            // db_apmedic 0 marks a daily note rather than a doctor's appointment,
+                            // so the messages and log columns differ.
+                            if (Staap.db_apmedic == 0)
+                            {
+                                bgWorker.ReportProgress(percentuale++, string.Format("Nota cancellata online: {0} ", Staap.db_apdata));
+                            }
+                            else
+                            {
+                                bgWorker.ReportProgress(percentuale++, string.Format("Appuntamento cancellato online: {0} ({1})", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")));
+                            }
+
+                            // FirstOrDefault().calendario throws if no user has this doctor; at
+                            // that point the event is already cancelled online, so the failure
+                            // branch still marks the row KO.
+                            if (Staap.db_apmedic == 0)
+                                dataSetLog1.LogSincro.AddLogSincroRow("Note giornaliere", dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault().calendario, "Cancellazione", "Google", "Note giornaliere", Staap.db_apdata.ToString("dd/MM/yyyy"), "", "", Staap.db_casumma != Staap.db_note);
+                            else
+                                dataSetLog1.LogSincro.AddLogSincroRow(dataSetConfigQuaderno1.AGENDAMEDICI.Where(x => x.db_code == Staap.db_apmedic).First().db_agmedesc, dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault().calendario
+                                    , "Cancellazione", "Google", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")
+                                    , Staap.db_aporein.ToString("00.00").Replace(",", ":"), Staap.db_aporeou.ToString("00.00").Replace(",", ":"), Staap.db_casumma != Staap.db_note);
+
+                            if (Staap.db_apmedic == 0)
+                            {
+                                bgWorker.ReportProgress(percentuale++, string.Format("Nota cancellata online: {0} ", Staap.db_apdata));
+                            }
+                            else
+                            {
+                                bgWorker.ReportProgress(percentuale++, string.Format("Appuntamento cancellato online: {0} ({1})", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")));
+                            }
+
+
+                            #region Elimino Staap
+                            // The link row is deleted only after the online update succeeds, so a
+                            // failed cancel keeps it for the KO marking.
+                            using (odbcConnectionUser = new OdbcConnection(GUtils.GetConnectionString(percorsoQuaderno + "USER", true, true, false)))
+                            {
+                                qry = new StringBuilder("DELETE FROM appucale ");
+                                qry.Append(" WHERE db_xxcode = ? ; ");
+                                odbcCmd = new OdbcCommand(qry.ToString(), odbcConnectionUser);
+                                odbcCmd.CommandType = System.Data.CommandType.Text;
+                                odbcCmd.Parameters.AddWithValue("db_xxcode", Staap.db_xxcode);
+                                odbcConnectionUser.Open();
+                                odbcCmd.ExecuteNonQuery();
+                            }
+                            #endregion
+                        }
+                        catch (AccessViolationException exc)
+                        {
+                            errCanc++;
+                            Program.logger.Error("Errore DB: " + exc.Message);
+                            // qry may still hold the previous row's query, or be null if nothing
+                            // was built yet, in which case ToString throws out of this handler.
+                            Program.logger.Error("Query: " + qry.ToString());
+
+                            bgWorker.ReportProgress(percentuale, exc.Message);
+                        }
+                        catch (Exception exc)
+                        {
+                            errCanc++;
+                            Program.logger.Error("Errore: " + exc.Message);
+                            Program.logger.Error("Query: " + qry.ToString());
+
+                            // ERRORE
+                            Staap.db_operaqu = 0;
+                            Staap.db_respons = "KO";
+
+                            using (odbcConnectionUser = new OdbcConnection(GUtils.GetConnectionString(percorsoQuaderno + "USER", true, true, false)))
+                            {
+                                qry = new StringBuilder("UPDATE appucale SET ");
+                                // The sequence is advanced on failure as well, matching what was
+                                // sent if the update got through.
+                                qry.Append(" db_caseque  = " + Convert.ToInt32((Staap.db_caseque + 1)) + ",");
+                                qry.Append(" db_operaqu  = 0,");
+                                qry.Append(" db_operaca  = 0 ,");
+                                // The error text is passed through SanificaPerDbf before being
+                                // embedded in the SQL literal.
+                                qry.Append(" db_request  = '" + GUtils.SanificaPerDbf(exc.Message) + "', ");
+                                qry.Append(" db_respons  = 'KO'");
+                                qry.Append(" WHERE db_xxcode = ? ; ");
+                                odbcCmd = new OdbcCommand(qry.ToString(), odbcConnectionUser);
+                                odbcCmd.CommandType = System.Data.CommandType.Text;
+                                odbcCmd.Parameters.AddWithValue("db_xxcode", Staap.db_xxcode);
+                                odbcConnectionUser.Open();
+                                odbcCmd.ExecuteNonQuery();
+                            }
+
+                            if (Staap.db_apmedic == 0)
+                            {
+                                bgWorker.ReportProgress(percentuale++, string.Format("Errore cancellazione nota online: {0} ", Staap.db_apdata));
+                            }
+                            else
+                            {
+                                bgWorker.ReportProgress(percentuale++, string.Format("Errore cancellazione appuntamento online: {0} ({1})", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")));
+                            }
+                            bgWorker.ReportProgress(percentuale, exc.Message);
+
+                        }
+                    }
+                }
+                #endregion
+
+
+            }
+            catch (Exception e)
+            {
+                Program.logger.Error("Errore ControlloMediciFuoriSincro: " + e.Message);
+                bgWorker.ReportProgress(percentuale++, string.Format("Errore Controllo Medici Fuori Sincronizzazione: {0} - ",e.Message)+ DateTime.Now.ToString(dtFormat));
+            }
+        }
+	}
+}
