@@ -44,7 +44,7 @@ namespace AgendaSync
                 }
                 catch (Exception exc)
                 {
-                    MessageBox.Show("Errore scrittura file di configurazione locale! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore scrittura file di configurazione locale! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
                 }
             }
@@ -57,7 +57,7 @@ namespace AgendaSync
                 }
                 catch (Exception exc)
                 {
-                    MessageBox.Show("Errore lettura file di configurazione locale! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore lettura file di configurazione locale! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
                 }
             }
@@ -76,7 +76,7 @@ namespace AgendaSync
                     // are created without asking.
                     if (File.Exists(Program.pathServer + @"CONFIG\GOCASYNC.PIX"))
                     {
-                        scelta = MessageBox.Show("Il file di configurazione del programma per la sincronizzazione di Google Calendar non è presente!" + Environment.NewLine + "Si vuole provare a recuperarlo dalla copia di backup disponibile?", Program.Titolo, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                        scelta = MessageBox.Show("Il file di configurazione del programma per la sincronizzazione di Google Calendar non è presente!" + Environment.NewLine + "Si vuole provare a recuperarlo dalla copia di backup disponibile?", Program.msgBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     }
                     if (scelta == DialogResult.Yes)
                     {
@@ -114,7 +114,7 @@ namespace AgendaSync
                 }
                 catch (Exception exc)
                 {
-                    MessageBox.Show("Errore scrittura file di configurazione! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore scrittura file di configurazione! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
                 }
             }
@@ -141,7 +141,7 @@ namespace AgendaSync
                         }
                         catch (Exception exc)
                         {
-                            MessageBox.Show("Errore lettura archivio storico! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Errore lettura archivio storico! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             Close();
                         }
 
@@ -157,7 +157,7 @@ namespace AgendaSync
                 }
                 catch (Exception exc)
                 {
-                    MessageBox.Show("Errore lettura file di configurazione! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore lettura file di configurazione! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
                 }
 
@@ -203,7 +203,7 @@ namespace AgendaSync
                 }
                 catch (Exception exc)
                 {
-                    MessageBox.Show("Errore backup file di configurazione! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore backup file di configurazione! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
                 Cursor.Current = Cursors.Default;
@@ -351,7 +351,7 @@ namespace AgendaSync
             }
             catch (Exception exc)
             {
-                MessageBox.Show("Errore scrittura file di configurazione! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Errore scrittura file di configurazione! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             //compatto tabella user con i dati delle sincronizzazioni
@@ -376,7 +376,7 @@ namespace AgendaSync
                 }
                 catch (Exception exc)
                 {
-                    MessageBox.Show("Errore compattamento archivio sincronizzazione! " + exc.Message, Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore compattamento archivio sincronizzazione! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
 
@@ -392,13 +392,13 @@ namespace AgendaSync
                                     "Inserimento: " + errIns + Environment.NewLine +
                                     "Modifica: " + errMod + Environment.NewLine +
                                     "Cancellazione: " + errCanc + Environment.NewLine,
-                                    Program.Titolo, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 else if (Program.isManuale && errIns + errMod + errCanc == 0)
                 {
                     DialogResult inpResult;
                     // Only a fully successful manual run offers to close the window.
-                    inpResult = MessageBox.Show("Procedura di sincronizzazione completata correttamente! Chiudo la schermata di sincronizzazione?", Program.Titolo, MessageBoxButtons.YesNo, MessageBoxIcon.None);
+                    inpResult = MessageBox.Show("Procedura di sincronizzazione completata correttamente! Chiudo la schermata di sincronizzazione?", Program.msgBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.None);
 
                     if (inpResult == DialogResult.Yes)
                     {

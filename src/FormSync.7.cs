@@ -31,7 +31,7 @@ namespace AgendaSync
         #region EVENTI CONTROLLI
 
         [HandleProcessCorruptedStateExceptions]
-        private void ModificaAppuntaDaQuaderno(DataSetConfig.UtentiRow uteRow, DataSetUser.appuntaRow appu, bool nuovo
+        private void ModificaAppuntaDaQuaderno(DataSetConfig.UtentiRow uteRow, DataSetUser.appuntaRow appu, bool nuovo = false
             , Boolean sposta = false)
         {
             // conndbf

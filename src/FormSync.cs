@@ -16,7 +16,6 @@ using Google.Apis.Upload;
 using Google.Apis.PeopleService.v1;
 using System.Data.Odbc;
 using System.Data.OleDb;
-using com.peldalin.dbutility;
 
 namespace AgendaSync
 {

@@ -148,13 +148,13 @@ namespace AgendaSync
                     //integrita calendario
                     if (dataSetConfig.Utenti.Where(x => x.idcalendario == utenterow.idcalendario).Count() > 1)
                     {
-                        MessageBox.Show("Attenzione!!!\n\nIl calendario scelto è già usato in altro account!\nNon è possibile utilizzarlo di nuovo,cambia le impostazioni.\n\nOperazione annullata", Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Attenzione!!!\n\nIl calendario scelto è già usato in altro account!\nNon è possibile utilizzarlo di nuovo,cambia le impostazioni.\n\nOperazione annullata", Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     else
                     //integrita medico
                     if(dataSetConfig.Utenti.Where(x=> x.medico== utenterow.medico).Count()>1)
                     {
-                        MessageBox.Show("Attenzione!!!\n\nIl medico scelto è già usato in altro account!\nNon è possibile utilizzarlo di nuovo,cambia le impostazioni.\n\nOperazione annullata", Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Attenzione!!!\n\nIl medico scelto è già usato in altro account!\nNon è possibile utilizzarlo di nuovo,cambia le impostazioni.\n\nOperazione annullata", Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     else
                     {
@@ -167,12 +167,12 @@ namespace AgendaSync
                 }
                 else
                 {
-                    MessageBox.Show(GetErrors(), Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(GetErrors(), Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Errore scrittura xml! " + ex.Message, Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Errore scrittura xml! " + ex.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             Cursor.Current = Cursors.Default;
         }
@@ -310,7 +310,7 @@ namespace AgendaSync
         private void btnCancellaCal_Click(object sender, EventArgs e)
         {
             if (cmbCalendari.SelectedValue == null) return; //verifica se esiste il valore in combo
-            if (MessageBox.Show(string.Format("Sei sicuro di voler cancellare il calendario {0}, si ricorda che l'operazione non è reversibile!",cmbCalendari.Text), Program.titoloapp, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+            if (MessageBox.Show(string.Format("Sei sicuro di voler cancellare il calendario {0}, si ricorda che l'operazione non è reversibile!",cmbCalendari.Text), Program.msgBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
             {
                 try
                 {
@@ -323,7 +323,7 @@ namespace AgendaSync
                         string calendarDelete = service.Calendars.Delete(cmbCalendari.SelectedValue.ToString()).Execute();
                         if(!string.IsNullOrEmpty(calendarDelete))
                         {
-                            MessageBox.Show(calendarDelete, Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(calendarDelete, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
                     // ResetBindings redraws from the local Calendari table and does not read the
@@ -332,7 +332,7 @@ namespace AgendaSync
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show("Errore! " + ex.Message, Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore! " + ex.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 Cursor.Current = Cursors.Default;
             }
@@ -375,7 +375,7 @@ namespace AgendaSync
         private void btnCancellaGruppo_Click(object sender, EventArgs e)
         {
             if (cmbGruppi.SelectedValue == null) return; //verifica se esiste il valore in combo
-            if (MessageBox.Show(string.Format("Sei sicuro di voler cancellare il gruppo {0} e tutti i suoi contatti? Si ricorda che l'operazione non è reversibile!", cmbGruppi.Text), Program.titoloapp, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+            if (MessageBox.Show(string.Format("Sei sicuro di voler cancellare il gruppo {0} e tutti i suoi contatti? Si ricorda che l'operazione non è reversibile!", cmbGruppi.Text), Program.msgBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
             {
                 try
                 {
@@ -393,7 +393,7 @@ namespace AgendaSync
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show("Errore! " + ex.Message, Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore! " + ex.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 Cursor.Current = Cursors.Default;
             }
@@ -437,7 +437,7 @@ namespace AgendaSync
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show("Errore lettura file di configurazione! " + ex.Message, Program.titoloapp, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Errore lettura file di configurazione! " + ex.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 Cursor.Current = Cursors.Default;
             }
