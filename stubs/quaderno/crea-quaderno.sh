@@ -1,0 +1,18 @@
+#!/usr/bin/env bash
+# Stand-in for the appointment book (the "Quaderno"): makes a sample book folder with the
+# configuration files (CONFIG/*.PIX) that FormSync.CaricaConfigQuaderno reads, and the USER and
+# DATI folders of the book's tables. Usage: crea-quaderno.sh <book folder>
+set -eu
+book=$1
+mkdir -p "$book/CONFIG" "$book/USER" "$book/DATI"
+cd "$book/CONFIG"
+# Files the book writes on Windows: CRLF lines.
+pix() { local f=$1; shift; printf '%s\r\n' "$@" > "$f"; }
+pix AGSTUMED.PIX "Dott. Mario Rossi" "Dott.ssa Laura Bianchi" "Dott. Paolo Verdi"   # medici
+pix COLORI.PIX "255,128,0" "0,128,255" "34,139,34"                                  # colore di ogni medico
+pix AGMEDDUR.PIX "00:30" "00:45" "00:20"                                            # durata particella
+pix AGECOUTE.PIX "1" "1" "2"                                                        # gestore segreteria
+pix AGMEDNUM.PIX "01" "02" "01"                                                     # studi per medico
+pix AGSTUNUM.PIX "2" "1" "1"                                                        # numero studi, poi uno per studio
+pix AGSTUNOM.PIX "Studio Centro" "Studio Mare"                                      # nome di ogni studio
+pix AGSTUINT.PIX "0" "1"                                                            # interruzioni per studio
