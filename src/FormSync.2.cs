@@ -254,8 +254,8 @@ namespace AgendaSync
         private void toolStripMenuMostra_Click(object sender, EventArgs e)
         {
             // A minimized window is hidden from the taskbar, so it is shown again before being
-            // restored.
-            if (FormWindowState.Minimized == this.WindowState)
+            // restored. Mono reports a hidden window as Normal, so a hidden one counts as minimized.
+            if (FormWindowState.Minimized == this.WindowState || !this.Visible)
             {
                 // Visualizza la finestra nella barra TaskBar.
                 this.ShowInTaskbar = true;

@@ -198,8 +198,8 @@ namespace AgendaSync
 
         private void notifyIcon1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            //form is minimized		
-            if (FormWindowState.Minimized == this.WindowState)
+            //form is minimized (or hidden: Mono reports a hidden window as Normal)
+            if (FormWindowState.Minimized == this.WindowState || !this.Visible)
             {
                 //set this.Visible to true and make this app shown as active in taskbar	
                 this.ShowInTaskbar = true;

@@ -23,4 +23,4 @@ python3 "$repo/stubs/quaderno/internet.py" "$port" & internet=$!
 trap 'kill $internet 2>/dev/null' EXIT
 export http_proxy=http://127.0.0.1:$port
 cd "$exe"
-if [ -n "${DISPLAY:-}" ]; then mono AgendaSync.exe "$@"; else xvfb-run -a mono AgendaSync.exe "$@"; fi
+if [ -n "${DISPLAY:-}" ]; then mono AgendaSync.exe "$@"; else xvfb-run -a -s "-screen 0 1280x1024x24" bash -c 'openbox & sleep 1; mono AgendaSync.exe "$@"' avvia "$@"; fi

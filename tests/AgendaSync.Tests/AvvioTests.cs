@@ -1,0 +1,145 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace AgendaSync.Tests
+{
+    /// <summary>J1, J2, J3 and J12: the program's start, its configuration files and its main window.</summary>
+    [Collection("Programma")]
+    public class AvvioTests
+    {
+        private static readonly string cartella = Schermo.CartellaProgramma;
+
+        public AvvioTests()
+        {
+            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
+            if (File.Exists(Schermo.Quaderno + "CONFIG/GOCASYNC.PIX")) File.Delete(Schermo.Quaderno + "CONFIG/GOCASYNC.PIX");
+        }
+
+        [Fact]
+        public void J1_SenzaParametro_MostraLaVersioneEEsce()
+        {
+            string messaggio = null;
+            Schermo.Avvia(new string[0], f =>
+            {
+                Assert.True(Schermo.ÈMessaggio(f), "si apre solo il messaggio");
+                messaggio = Schermo.Testo(f);
+                Schermo.Rispondi(f, DialogResult.OK);
+            });
+            Assert.Contains("Versione " + typeof(Program).Assembly.GetName().Version, messaggio);
+            Assert.False(File.Exists(cartella + "GOCALOCA.xml"));
+        }
+
+        [Fact]
+        public void J2_ParametroSconosciuto_AvvisaENonApreLaFinestra()
+        {
+            string messaggio = null;
+            Schermo.Avvia(new[] { "X" }, f =>
+            {
+                Assert.True(Schermo.ÈMessaggio(f), "si apre solo l'avviso");
+                messaggio = Schermo.Testo(f);
+                Schermo.Rispondi(f, DialogResult.OK);
+            });
+            Assert.Contains("il parametro di avvio non è valido", messaggio);
+            Assert.False(File.Exists(cartella + "GOCALOCA.xml"));
+        }
+
+        [Fact]
+        public void J3_Manuale_CreaLeConfigurazioniLeggeIMediciEFaIBackupAlRiavvio()
+        {
+            int medici = 0, studi = 0;
+            Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
+            {
+                if (f is FormSync)
+                {
+                    Assert.False(Schermo.Campo<Button>(f, "btnStart").Enabled, "il timer è solo per la modalità automatica");
+                    Schermo.Clic(f, "btnConfig");
+                    f.Close();
+                }
+                else if (f is Config)
+                {
+                    var quaderno = Schermo.Campo<DataSetConfigQuaderno>(f, "dataSetConfigQuaderno1");
+                    medici = quaderno.AGENDAMEDICI.Count(m => m.db_agmedesc.StartsWith("Dott"));
+                    studi = quaderno.AGENDASTUDI.Count(s => s.db_agstdescr.StartsWith("Studio "));
+                    Schermo.Clic(f, "btnChiudi");
+                }
+            });
+            Assert.Equal(3, medici);
+            Assert.Equal(2, studi);
+            var locale = new DataSetConfigLocale();
+            locale.ReadXml(cartella + "GOCALOCA.xml");
+            Assert.Equal(Schermo.Quaderno, locale.Configurazioni.First().PercorsoServer);
+            var config = new DataSetConfig();
+            config.ReadXml(cartella + "GOCASYNC.xml");
+            Assert.Equal(60, config.Impostazioni.First().secondi);
+            Assert.False(File.Exists(Schermo.Quaderno + "CONFIG/GOCASYNC.PIX"));
+
+            Schermo.Avvia(new[] { "M4G3_5YNC" }, f => f.Close());
+            Assert.True(File.Exists(Schermo.Quaderno + "CONFIG/GOCASYNC.PIX"), "copia sul server");
+            Assert.True(File.Exists(cartella + "GOCASYNC.xml.mensile.bck"));
+            Assert.True(File.Exists(cartella + "GOCASYNC.xml.settimanale.bck"));
+        }
+
+        [Fact]
+        public void J3_Automatico_PartonoConteggioEVistaRidottaComeImpostato()
+        {
+            var config = new DataSetConfig();
+            var imp = config.Impostazioni.NewImpostazioniRow();
+            imp.percorso = imp.percorsolocale = Schermo.Quaderno;
+            imp.primoavvio = imp.autostart = imp.minimizza = false;
+            imp.ridotto = true;
+            imp.secondi = 60;
+            imp.ciclicalendar = 4;
+            imp.storico = false;
+            config.Impostazioni.AddImpostazioniRow(imp);
+            config.WriteXml(cartella + "GOCASYNC.xml");
+            int altezzaRidotta = 0, altezzaPannello = 0;
+            string secondi = null;
+            Schermo.Avvia(new[] { "A4G3_5YNC" }, f =>
+            {
+                altezzaRidotta = f.Height;
+                altezzaPannello = Schermo.Campo<Panel>(f, "panelMain").Height;
+                Assert.True(Schermo.Campo<Button>(f, "btnEspandi").Visible);
+                Schermo.Clic(f, "btnStart");
+                Schermo.Attendi(2500);
+                Schermo.Clic(f, "btnStop");
+                secondi = Schermo.Campo<TextBox>(f, "txtSecondi").Text;
+                Schermo.Attendi(1500);
+                Assert.Equal(secondi, Schermo.Campo<TextBox>(f, "txtSecondi").Text);
+                f.Close();
+            });
+            Assert.True(altezzaRidotta + altezzaPannello <= 450 + altezzaPannello / 2, "vista ridotta all'avvio");
+            Assert.InRange(int.Parse(secondi), 55, 58);
+        }
+
+        [Fact]
+        public void J12_RiduciEspandiMinimizzaEMenuDelVassoio()
+        {
+            bool nascostaMinimizzando = false, mostrata = false;
+            int altezza = 0, ridotta = 0, pannello = 0, espansa = 0;
+            Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
+            {
+                var sync = (FormSync)f;
+                altezza = sync.Height;
+                pannello = Schermo.Campo<Panel>(sync, "panelMain").Height;
+                Schermo.Clic(sync, "btnRiduci");
+                ridotta = sync.Height;
+                Schermo.Clic(sync, "btnEspandi");
+                espansa = sync.Height;
+                sync.WindowState = FormWindowState.Minimized;
+                Schermo.Attendi(500);
+                nascostaMinimizzando = !sync.Visible && !sync.ShowInTaskbar;
+                Schermo.Menu(sync, "toolStripMenuMostra");
+                Schermo.Attendi(500);
+                mostrata = sync.Visible && sync.WindowState == FormWindowState.Normal && sync.ShowInTaskbar;
+                Schermo.Menu(sync, "toolStripMenuChiudi");
+            });
+            Assert.Equal(altezza - pannello, ridotta);
+            Assert.Equal(450, espansa);
+            Assert.True(nascostaMinimizzando, "ridotta a icona la finestra si nasconde");
+            Assert.True(mostrata, "Mostra dal menu del vassoio la riporta");
+        }
+    }
+}
