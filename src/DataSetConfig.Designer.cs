@@ -427,6 +427,8 @@ namespace AgendaSync {
                 base.Columns.Add(this.columnespfornitori);
                 this.columnesprubrica = new global::System.Data.DataColumn("esprubrica", typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnesprubrica);
+                this.columntelefono.DefaultValue = ((bool)(false));
+                this.columniniziali.DefaultValue = ((bool)(false));
                 this.columncredenziali.DefaultValue = ((bool)(false));
             }
             

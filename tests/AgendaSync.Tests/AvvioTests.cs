@@ -50,11 +50,14 @@ namespace AgendaSync.Tests
         public void J3_Manuale_CreaLeConfigurazioniLeggeIMediciEFaIBackupAlRiavvio()
         {
             int medici = 0, studi = 0;
+            var aperte = new System.Collections.Generic.List<string>();
             Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
             {
+                aperte.Add(f.Name);
                 if (f is FormSync)
                 {
                     Assert.False(Schermo.Campo<Button>(f, "btnStart").Enabled, "il timer è solo per la modalità automatica");
+                    Schermo.Clic(f, "btnStampa");
                     Schermo.Clic(f, "btnConfig");
                     f.Close();
                 }
@@ -65,7 +68,9 @@ namespace AgendaSync.Tests
                     studi = quaderno.AGENDASTUDI.Count(s => s.db_agstdescr.StartsWith("Studio "));
                     Schermo.Clic(f, "btnChiudi");
                 }
+                else Schermo.Chiudi(f);
             });
+            Assert.Equal(new[] { "FormSync", "FormReport", "Config" }, aperte);
             Assert.Equal(3, medici);
             Assert.Equal(2, studi);
             var locale = new DataSetConfigLocale();
