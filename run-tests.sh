@@ -5,6 +5,7 @@
 set -eu
 repo=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$repo/tests/AgendaSync.Tests/AgendaSync.Tests.csproj" -nologo -v q
+"$repo/stubs/vfpodbc/build.sh"
 book=$repo/run/test-quaderno
 rm -rf "$book"
 "$repo/stubs/quaderno/crea-quaderno.sh" "$book"
@@ -15,6 +16,7 @@ cp -r "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/." "$exe/"
 printf '{"installed":{"client_id":"stand-in.apps.googleusercontent.com","client_secret":"stand-in","auth_uri":"https://accounts.google.com/o/oauth2/auth","token_uri":"https://oauth2.googleapis.com/token","redirect_uris":["http://localhost"]}}' > "$exe/credentials.json"
 "$repo/stubs/quaderno/google-signin.sh" "$exe" studio.esempio@gmail.com
 export AGENDASYNC_GOOGLE_STORE=$book/google MONO_IOMAP=all LANG=it_IT.UTF-8
+export ODBCSYSINI=$repo/stubs/vfpodbc/bin ODBCINI=$repo/stubs/vfpodbc/bin/odbc.ini
 port=${AGENDASYNC_INTERNET_PORT:-18081}
 python3 "$repo/stubs/quaderno/internet.py" "$port" & internet=$!
 trap 'kill $internet 2>/dev/null' EXIT

@@ -160,6 +160,7 @@ namespace Google.Apis.Calendar.v3
             internal override bool Writes { get { return true; } }
             internal override string Run(AccountData data)
             {
+                if (CalendarId == Store.Account) throw new GoogleApiException("calendar", "Cannot delete primary calendar.") { HttpStatusCode = System.Net.HttpStatusCode.BadRequest };
                 data.Calendars.Remove(LocalStore.Calendar(data, CalendarId));
                 data.Events.Remove(CalendarId);
                 data.Acl.Remove(CalendarId);

@@ -10,6 +10,7 @@ book=${AGENDASYNC_BOOK:-$repo/run/quaderno}
 email=${AGENDASYNC_EMAIL:-studio.esempio@gmail.com}
 out=$repo/src/bin/Debug/net48
 [ -f "$out/AgendaSync.exe" ] || dotnet build "$repo/src/AgendaSync.csproj" -v q -nologo
+[ -f "$repo/stubs/vfpodbc/bin/libvfpodbc.so" ] || "$repo/stubs/vfpodbc/build.sh"
 [ -d "$book/CONFIG" ] || "$repo/stubs/quaderno/crea-quaderno.sh" "$book"
 exe=$book/NORTEREL/AgendaSync
 mkdir -p "$exe"
@@ -17,7 +18,7 @@ cp -r "$out/." "$exe/"
 [ -f "$exe/credentials.json" ] || printf '{"installed":{"client_id":"stand-in.apps.googleusercontent.com","client_secret":"stand-in","auth_uri":"https://accounts.google.com/o/oauth2/auth","token_uri":"https://oauth2.googleapis.com/token","redirect_uris":["http://localhost"]}}' > "$exe/credentials.json"
 "$repo/stubs/quaderno/google-signin.sh" "$exe" $email
 export AGENDASYNC_GOOGLE_STORE=${AGENDASYNC_GOOGLE_STORE:-$repo/run/google}
-export MONO_IOMAP=all LANG=it_IT.UTF-8
+export MONO_IOMAP=all LANG=it_IT.UTF-8 ODBCSYSINI=$repo/stubs/vfpodbc/bin ODBCINI=$repo/stubs/vfpodbc/bin/odbc.ini
 port=${AGENDASYNC_INTERNET_PORT:-18080}
 python3 "$repo/stubs/quaderno/internet.py" "$port" & internet=$!
 trap 'kill $internet 2>/dev/null' EXIT

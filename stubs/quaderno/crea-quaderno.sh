@@ -1,9 +1,11 @@
 #!/usr/bin/env bash
 # Stand-in for the appointment book (the "Quaderno"): makes a sample book folder with the
-# configuration files (CONFIG/*.PIX) that FormSync.CaricaConfigQuaderno reads, and the USER and
-# DATI folders of the book's tables. Usage: crea-quaderno.sh <book folder>
+# configuration files (CONFIG/*.PIX) that FormSync.CaricaConfigQuaderno reads, and the book's
+# tables (USER/APPUNTA, USER/RUBRICA, DATI/PAZIENTI, DATI/FORNITOR) created through the driver
+# stand-in by tabelle.sql. Usage: crea-quaderno.sh <book folder>
 set -eu
-book=$1
+here=$(cd "$(dirname "$0")" && pwd)
+book=$(mkdir -p "$1" && cd "$1" && pwd)
 mkdir -p "$book/CONFIG" "$book/USER" "$book/DATI"
 cd "$book/CONFIG"
 # Files the book writes on Windows: CRLF lines.
@@ -16,3 +18,8 @@ pix AGMEDNUM.PIX "01" "02" "01"                                                 
 pix AGSTUNUM.PIX "2" "1" "1"                                                        # numero studi, poi uno per studio
 pix AGSTUNOM.PIX "Studio Centro" "Studio Mare"                                      # nome di ogni studio
 pix AGSTUINT.PIX "0" "1"                                                            # interruzioni per studio
+
+# The book's tables, one statement a line, through the Visual FoxPro driver stand-in.
+[ -f "$here/../vfpodbc/bin/libvfpodbc.so" ] || "$here/../vfpodbc/build.sh"
+ODBCSYSINI="$here/../vfpodbc/bin" ODBCINI="$here/../vfpodbc/bin/odbc.ini" \
+  isql -b -k "Driver={Microsoft Visual FoxPro Driver};SourceType=DBF;Exclusive=NO;SourceDB=$book" < "$here/tabelle.sql" >/dev/null
