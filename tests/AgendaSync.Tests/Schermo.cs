@@ -70,25 +70,6 @@ namespace AgendaSync.Tests
             if (errore != null) throw new Exception("Errore durante l'esecuzione", errore is TargetInvocationException ? errore.InnerException : errore);
         }
 
-        /// <summary>
-        /// Runs azione on the first open window of type T, on its thread, once it exists and its Load
-        /// (with any message box Load shows) has had time to end.
-        /// </summary>
-        internal static void Dopo<T>(Action<T> azione) where T : Form
-        {
-            ThreadPool.QueueUserWorkItem(_ =>
-            {
-                T f = null;
-                while (f == null || !f.IsHandleCreated)
-                {
-                    Thread.Sleep(50);
-                    f = Application.OpenForms.OfType<T>().FirstOrDefault();
-                }
-                Thread.Sleep(1000);
-                f.BeginInvoke((Action)(() => azione(f)));
-            });
-        }
-
         /// <summary>Caption and text of a message box (Mono keeps the text in a private field).</summary>
         internal static string Testo(Form f)
         {
