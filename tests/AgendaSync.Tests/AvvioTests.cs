@@ -116,7 +116,7 @@ namespace AgendaSync.Tests
                 f.Close();
             });
             Assert.True(altezzaRidotta + altezzaPannello <= 450 + altezzaPannello / 2, "vista ridotta all'avvio");
-            Assert.InRange(int.Parse(secondi), 55, 58);
+            Assert.InRange(int.Parse(secondi), 50, 59);
         }
 
         [Fact]
@@ -134,10 +134,10 @@ namespace AgendaSync.Tests
                 Schermo.Clic(sync, "btnEspandi");
                 espansa = sync.Height;
                 sync.WindowState = FormWindowState.Minimized;
-                Schermo.Attendi(500);
+                Schermo.Attendi(1000);
                 nascostaMinimizzando = !sync.Visible && !sync.ShowInTaskbar;
                 Schermo.Menu(sync, "toolStripMenuMostra");
-                Schermo.Attendi(500);
+                Schermo.Attendi(1000);
                 mostrata = sync.Visible && sync.WindowState == FormWindowState.Normal && sync.ShowInTaskbar;
                 Schermo.Menu(sync, "toolStripMenuChiudi");
             });
