@@ -577,7 +577,7 @@ done:
 }
 
 static int do_delete(Lex *l, Result *out) {
-    next(l); if (is_kw(l, "FROM")) {} else return fail("Syntax error: FROM expected.");
+    next(l); if (!is_kw(l, "FROM")) return fail("Syntax error: FROM expected.");
     char tname[4096]; if (read_table_name(l, tname)) return -1;
     Table *t = table_open(tname); if (!t) return -1;
     Node *w = NULL; if (is_kw(l, "WHERE")) { next(l); w = parse_or(l); }
@@ -594,7 +594,7 @@ static int do_delete(Lex *l, Result *out) {
 static int do_pack(Lex *l) {
     char tname[4096];
     next(l);
-    if (l->t.kind == T_ID || l->t.kind == T_STR) { l->p -= 0; snprintf(tname, sizeof tname, "%s", l->t.text); }
+    if (l->t.kind == T_ID || l->t.kind == T_STR) snprintf(tname, sizeof tname, "%s", l->t.text);
     else if (cur->lasttable[0]) snprintf(tname, sizeof tname, "%s", cur->lasttable);
     else return fail("No table is open in the current work area.");
     Table *t = table_open(tname); if (!t) return -1;

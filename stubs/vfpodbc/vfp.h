@@ -46,8 +46,6 @@ typedef struct {
     char err[1024];
 } Session;
 
-typedef struct { Val v; } Param;
-
 int vfp_execute(Session *s, const char *sql, Val *params, int nparams, Result *out);
 void result_free(Result *r);
 void val_free(Val *v);
