@@ -130,7 +130,9 @@ namespace AgendaSync
             try
             {
                 // Commits the value still being edited in a bound control into the Impostazioni
-                // row before the error check and the write.
+                // row before the error check and the write. Mono's EndEdit does not pull the
+                // controls' values (nor do its spin arrows validate), so each binding writes its own.
+                foreach (Binding b in impostazioniBindingSource.CurrencyManager.Bindings) b.WriteValue();
                 impostazioniBindingSource.EndEdit();
 
                 if (!dataSetConfig.HasErrors)

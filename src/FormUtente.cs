@@ -32,8 +32,14 @@ namespace AgendaSync
             InitializeComponent();
             this.dataSetConfig = dataSetConfig;
             this.dataSetConfigQuaderno1 = dataSetConfigQuaderno;
-            cmbMedico.DataSource = dataSetConfigQuaderno1;
-            cmbStudio.DataSource = dataSetConfigQuaderno1;
+            // Mono ignores the table path in DisplayMember when the source is the whole DataSet,
+            // so the combos are bound to the tables themselves.
+            cmbMedico.DataSource = dataSetConfigQuaderno1.AGENDAMEDICI;
+            cmbMedico.DisplayMember = "db_agmedesc";
+            cmbStudio.DataSource = dataSetConfigQuaderno1.AGENDASTUDI;
+            cmbStudio.DisplayMember = "db_agstdescr";
+            // Mono's Binding drops formattingEnabled and throws on a null flag: show it unchecked.
+            foreach (var chk in new[] { chkTelefono, chkIniziali, chkAttivo, chkEsporta, checkBox2, checkBox3, checkBox4 }) chk.DataBindings["Checked"].NullValue = false;
             // The binding sources are repointed from the designer's own dataset instances to the
             // caller's, so edits land in the dataset passed in.
             this.utentiBindingSource.DataSource = dataSetConfig.Utenti;
@@ -142,6 +148,8 @@ namespace AgendaSync
                 if (utenterow.studio == 0) utenterow.medico = 0;
                 // EndEdit pushes the values still pending in the bound controls into the row.
                 // Without it, the error and duplicate checks below would see the old values.
+                // Mono's EndEdit does not pull them, so each binding writes its own.
+                foreach (Binding b in utentiBindingSource.CurrencyManager.Bindings) b.WriteValue();
                 utentiBindingSource.EndEdit();
                 if (!dataSetConfig.HasErrors)
                 {
@@ -206,6 +214,8 @@ namespace AgendaSync
                     calendariBindingSource.ResetBindings(false);
                     var urow= (DataSetConfig.UtentiRow)((DataRowView)utentiBindingSource.Current).Row;
                     urow.idcalendario = f.newCalId;
+                    // Mono does not push a value changed in code back to the bound combo.
+                    cmbCalendari.SelectedValue = f.newCalId;
                 }
             }
         }
@@ -368,6 +378,7 @@ namespace AgendaSync
                     // save.
                     utente.idgruppo = f.idNuovoGruppo;
                     utente.gruppo = f.titoloNuovoGruppo;
+                    cmbGruppi.SelectedValue = f.idNuovoGruppo;
                 }
             }
         }

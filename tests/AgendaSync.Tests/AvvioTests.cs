@@ -90,15 +90,8 @@ namespace AgendaSync.Tests
         [Fact]
         public void J3_Automatico_PartonoConteggioEVistaRidottaComeImpostato()
         {
-            var config = new DataSetConfig();
-            var imp = config.Impostazioni.NewImpostazioniRow();
-            imp.percorso = imp.percorsolocale = Schermo.Quaderno;
-            imp.primoavvio = imp.autostart = imp.minimizza = false;
-            imp.ridotto = true;
-            imp.secondi = 60;
-            imp.ciclicalendar = 4;
-            imp.storico = false;
-            config.Impostazioni.AddImpostazioniRow(imp);
+            var config = Schermo.Impostazioni();
+            config.Impostazioni[0].ridotto = true;
             config.WriteXml(cartella + "GOCASYNC.xml");
             int altezzaRidotta = 0, altezzaPannello = 0;
             string secondi = null;

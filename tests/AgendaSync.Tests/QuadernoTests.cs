@@ -22,14 +22,7 @@ namespace AgendaSync.Tests
             Program.pathCredenziali = cartella;
             var calendario = GUtils.GetService(Email).Calendars.Insert(new Google.Apis.Calendar.v3.Data.Calendar { Summary = "Agenda_Dott._Mario_Rossi" }).Execute();
             foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
-            var config = new DataSetConfig();
-            var imp = config.Impostazioni.NewImpostazioniRow();
-            imp.percorso = imp.percorsolocale = Schermo.Quaderno;
-            imp.primoavvio = imp.autostart = imp.minimizza = false;
-            imp.secondi = 60;
-            imp.ciclicalendar = 4;
-            imp.storico = false;
-            config.Impostazioni.AddImpostazioniRow(imp);
+            var config = Schermo.Impostazioni();
             var ute = config.Utenti.NewUtentiRow();
             ute.email = Email;
             ute.calendario = "Agenda_Dott._Mario_Rossi";

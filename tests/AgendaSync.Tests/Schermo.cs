@@ -31,6 +31,20 @@ namespace AgendaSync.Tests
             return coda;
         }
 
+        /// <summary>Shared configuration with the settings of an automatic start that does not start by itself, and no account.</summary>
+        internal static DataSetConfig Impostazioni()
+        {
+            var config = new DataSetConfig();
+            var imp = config.Impostazioni.NewImpostazioniRow();
+            imp.percorso = imp.percorsolocale = Quaderno;
+            imp.primoavvio = imp.autostart = imp.minimizza = false;
+            imp.secondi = 60;
+            imp.ciclicalendar = 4;
+            imp.storico = false;
+            config.Impostazioni.AddImpostazioniRow(imp);
+            return config;
+        }
+
         /// <summary>Starts Program.Main(args) and calls gestore for each window shown, until Main returns.</summary>
         internal static void Avvia(string[] args, Action<Form> gestore, int secondi = 60)
         {

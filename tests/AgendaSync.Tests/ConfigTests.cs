@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace AgendaSync.Tests
+{
+    /// <summary>J8, J9 and J10: the configuration window, the account window and auto-compile.</summary>
+    [Collection("Programma")]
+    public class ConfigTests
+    {
+        private static readonly string cartella = Schermo.CartellaProgramma;
+        private const string Email = QuadernoTests.Email;
+
+        public ConfigTests()
+        {
+            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
+        }
+
+        private static DataSetConfig Letta()
+        {
+            var config = new DataSetConfig();
+            config.ReadXml(cartella + "GOCASYNC.xml");
+            return config;
+        }
+
+        /// <summary>
+        /// Starts the program from scratch, opens Configurazioni and hands it and every window
+        /// opened from it to gestore; message boxes are answered Yes and their texts collected.
+        /// </summary>
+        private static List<string> Configura(string modo, Action<Form> gestore)
+        {
+            var messaggi = new List<string>();
+            Schermo.Avvia(new[] { modo }, f =>
+            {
+                if (Schermo.ÈMessaggio(f)) { messaggi.Add(Schermo.Testo(f)); Schermo.Rispondi(f, DialogResult.Yes); }
+                else if (f is FormSync) { Schermo.Clic(f, "btnConfig"); f.Close(); }
+                else gestore(f);
+            });
+            return messaggi;
+        }
+
+        private static void NuovoNome(Form f, string nome)
+        {
+            Schermo.Campo<TextBox>(f, "txtNome").Text = nome;
+            Schermo.Clic(f, "btnOk");
+        }
+
+        [Fact]
+        public void J8_Impostazioni_SalvaScriveIFileAnnullaLiScarta()
+        {
+            var iniziale = Schermo.Impostazioni();
+            iniziale.Impostazioni[0].ridotto = true;
+            iniziale.WriteXml(cartella + "GOCASYNC.xml");
+            string percorso = Schermo.Quaderno + "CONFIG" + Path.DirectorySeparatorChar;
+            bool attivoInvertito = false, esportaInvertito = false;
+            Configura("A4G3_5YNC", f =>
+            {
+                if (!(f is Config)) return;
+                var griglia = Schermo.Campo<DataGridView>(f, "utentiDataGridView");
+                var config = Schermo.Campo<DataSetConfig>(f, "dataSetConfig");
+                config.Utenti.AddUtentiRow(config.Utenti.NewUtentiRow());
+                config.Utenti[0].attivo = true;
+                Schermo.Attendi(200);
+                griglia.Rows[0].Selected = true;
+                var doppioClic = typeof(DataGridView).GetMethod("OnCellMouseDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                var evento = new DataGridViewCellMouseEventArgs(0, 0, 1, 1, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
+                doppioClic.Invoke(griglia, new object[] { evento });
+                attivoInvertito = !config.Utenti[0].attivo;
+                Schermo.Campo<RadioButton>(f, "rBtnContatti").Checked = true;
+                Assert.True(griglia.Columns["colEsporta"].Visible && !griglia.Columns["colMedico"].Visible);
+                doppioClic.Invoke(griglia, new object[] { evento });
+                esportaInvertito = config.Utenti[0].esporta;
+                Schermo.Clic(f, "btnChiudi");
+            });
+            Assert.True(attivoInvertito && esportaInvertito, "il doppio clic inverte attivo, poi esporta");
+            Assert.Empty(Letta().Utenti);
+
+            Configura("A4G3_5YNC", f =>
+            {
+                if (!(f is Config)) return;
+                Schermo.Campo<TextBox>(f, "txtSecondi").Text = "90";
+                var passaggi = Schermo.Campo<NumericUpDown>(f, "numPassaggiCal");
+                passaggi.UpButton();
+                passaggi.UpButton();
+                Schermo.Campo<CheckBox>(f, "chkAutoSincro").Checked = true;
+                Schermo.Campo<CheckBox>(f, "checkBox3").Checked = false;
+                Schermo.Campo<TextBox>(f, "txtPercorso").Text = percorso;
+                Schermo.Clic(f, "btnSalva");
+            });
+            var imp = Letta().Impostazioni.First();
+            Assert.Equal(new object[] { 90, 6, true, false }, new object[] { imp.secondi, imp.ciclicalendar, imp.autostart, imp.ridotto });
+            var locale = new DataSetConfigLocale();
+            locale.ReadXml(cartella + "GOCALOCA.xml");
+            Assert.Equal(percorso, locale.Configurazioni.First().PercorsoServer);
+        }
+
+        [Fact]
+        public void J9_Account_NuovoConCalendarioEGruppoCreati_ModificaElimina()
+        {
+            int passo = 0, medici = 0, studi = 0, calendariLetti = 0;
+            string scelto = null;
+            DataSetConfig.UtentiRow salvato = null;
+            var messaggi = Configura("M4G3_5YNC", f =>
+            {
+                if (f is Config)
+                {
+                    var griglia = Schermo.Campo<DataGridView>(f, "utentiDataGridView");
+                    Schermo.Clic(f, "btnNuovo");
+                    salvato = Letta().Utenti.Single();
+                    passo = 1;
+                    griglia.Rows[0].Selected = true;
+                    Schermo.Clic(f, "btnModifica");
+                    passo = 2;
+                    griglia.Rows[0].Selected = true;
+                    Schermo.Clic(f, "btnElimina");
+                    Schermo.Clic(f, "btnChiudi");
+                }
+                else if (f is FormNuovoCalendario) NuovoNome(f, "Agenda_Prova");
+                else if (f is FormNuovoGruppo) NuovoNome(f, "Pazienti_Prova");
+                else if (f is FormUtente && passo == 0)
+                {
+                    var medico = Schermo.Campo<ComboBox>(f, "cmbMedico");
+                    medici = medico.Items.Count;
+                    studi = Schermo.Campo<ComboBox>(f, "cmbStudio").Items.Count;
+                    Schermo.Campo<TextBox>(f, "txtGmail").Text = Email;
+                    Schermo.Clic(f, "btnAggiornaCal");
+                    calendariLetti = Schermo.Campo<ComboBox>(f, "cmbCalendari").Items.Count;
+                    Schermo.Clic(f, "btnNuovoCal");
+                    Schermo.Campo<CheckBox>(f, "chkEsporta").Checked = true;
+                    Schermo.Clic(f, "btnNuovoGruppo");
+                    medico.SelectedValue = 2;
+                    Schermo.Clic(f, "btnSalva");
+                }
+                else if (f is FormUtente && passo == 1)
+                {
+                    // The stored calendar is selected again from the list read online; it is deleted there.
+                    scelto = Schermo.Campo<ComboBox>(f, "cmbCalendari").Text;
+                    Schermo.Clic(f, "btnCancellaCal");
+                    Schermo.Clic(f, "btnCancellaGruppo");
+                    Schermo.Clic(f, "btnChiudi");
+                }
+            });
+            Assert.Equal(4, medici);
+            Assert.Equal(3, studi);
+            Assert.True(calendariLetti > 0, "i calendari dell'account sono elencati");
+            Assert.Equal(new object[] { Email, "Agenda_Prova", "Pazienti_Prova", 2, 1 }, new object[] { salvato.email, salvato.calendario, salvato.gruppo, salvato.medico, salvato.studio });
+            Assert.Equal("Agenda_Prova", scelto);
+            Assert.Empty(Letta().Utenti);
+            // Both were created online with the ids saved, then deleted from the account window.
+            var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
+            Assert.DoesNotContain(calendari, c => c.Id == salvato.idcalendario || c.Summary == "Agenda_Prova");
+            var gruppi = GUtils.GetPeopleService(Email).ContactGroups.List().Execute().ContactGroups ?? new List<Google.Apis.PeopleService.v1.Data.ContactGroup>();
+            Assert.DoesNotContain(gruppi, g => g.ResourceName == salvato.idgruppo || g.Name == "Pazienti_Prova");
+            Assert.Contains(messaggi, m => m.Contains("Sei sicuro di voler cancellare il calendario Agenda_Prova"));
+            Assert.Contains(messaggi, m => m.Contains("Sei sicuro di voler cancellare il gruppo Pazienti_Prova"));
+        }
+
+        [Fact]
+        public void Account_RegoleDiSalvataggioECaselleNulle()
+        {
+            QuadernoTests.ConfigConUnAccount();
+            var config = Letta();
+            var gruppo = GUtils.GetPeopleService(Email).ContactGroups.Create(new Google.Apis.PeopleService.v1.Data.CreateContactGroupRequest { ContactGroup = new Google.Apis.PeopleService.v1.Data.ContactGroup { Name = "Gruppo_Regole" } }).Execute();
+            config.Utenti[0].esporta = true;
+            config.Utenti[0].idgruppo = gruppo.ResourceName;
+            config.Utenti[0].gruppo = gruppo.Name;
+            config.WriteXml(cartella + "GOCASYNC.xml");
+            var altro = GUtils.GetService(Email).Calendars.Insert(new Google.Apis.Calendar.v3.Data.Calendar { Summary = "Agenda_Regole" }).Execute();
+            bool caselleVuote = false;
+            var messaggi = Configura("M4G3_5YNC", f =>
+            {
+                if (f is Config)
+                {
+                    var griglia = Schermo.Campo<DataGridView>(f, "utentiDataGridView");
+                    griglia.Rows[0].Selected = true;
+                    Schermo.Clic(f, "btnModifica");
+                    griglia.Rows[0].Selected = true;
+                    Schermo.Clic(f, "btnDuplica");
+                    Schermo.Clic(f, "btnChiudi");
+                }
+                else if (f is FormUtente && !caselleVuote)
+                {
+                    // The source row's export flags are null: shown unchecked.
+                    caselleVuote = !Schermo.Campo<CheckBox>(f, "checkBox2").Checked && !Schermo.Campo<CheckBox>(f, "checkBox3").Checked;
+                    Schermo.Clic(f, "btnChiudi");
+                }
+                else if (f is FormUtente)
+                {
+                    Schermo.Clic(f, "btnSalva");
+                    Schermo.Campo<ComboBox>(f, "cmbCalendari").SelectedValue = altro.Id;
+                    Schermo.Clic(f, "btnSalva");
+                    Schermo.Campo<ComboBox>(f, "cmbStudio").SelectedValue = 0;
+                    Schermo.Clic(f, "btnSalva");
+                }
+            });
+            Assert.True(caselleVuote, "un flag nullo si vede non spuntato");
+            Assert.Contains(messaggi, m => m.Contains("Il calendario scelto è già usato in altro account"));
+            Assert.Contains(messaggi, m => m.Contains("Il medico scelto è già usato in altro account"));
+            var copia = Letta().Utenti[1];
+            Assert.Equal(new object[] { "Agenda_Regole", altro.Id, 0, 0 }, new object[] { copia.calendario, copia.idcalendario, copia.medico, copia.studio });
+            Assert.True(copia.IsidgruppoNull() ? copia.IsNull("gruppo") : copia.idgruppo == gruppo.ResourceName && copia.gruppo == gruppo.Name, "gruppo e id concordano");
+        }
+
+        [Fact]
+        public void J10_AutoCompilazione_UnCalendarioColoratoEUnAccountPerMedico()
+        {
+            int accountSenzaEmail = -1, email = 0;
+            string calendarioMostrato = null, medicoMostrato = null;
+            Configura("M4G3_5YNC", f =>
+            {
+                if (f is Config)
+                {
+                    Schermo.Clic(f, "btnAutoCompila");
+                    accountSenzaEmail = Letta().Utenti.Count;
+                    Schermo.Clic(f, "btnAutoCompila");
+                    Schermo.Campo<DataGridView>(f, "utentiDataGridView").Rows[0].Selected = true;
+                    Schermo.Clic(f, "btnModifica");
+                    Schermo.Clic(f, "btnChiudi");
+                }
+                else if (f is FormEmail)
+                {
+                    // The first time the e-mail is left empty: OK does nothing, then Annulla.
+                    Schermo.Campo<TextBox>(f, "txtEmail").Text = email++ == 0 ? "" : Email;
+                    Schermo.Clic(f, "btnOk");
+                    if (f.Visible) Schermo.Clic(f, "btnAnnulla");
+                }
+                else if (f is FormSelezioneMedici)
+                {
+                    var medici = Schermo.Campo<DataSetConfigQuaderno>(f, "dataSetConfigQuaderno").AGENDAMEDICI;
+                    medici[1].selezione = medici[2].selezione = true;
+                    Schermo.Clic(f, "btnSalva");
+                }
+                else if (f is FormUtente)
+                {
+                    calendarioMostrato = Schermo.Campo<ComboBox>(f, "cmbCalendari").Text;
+                    medicoMostrato = Schermo.Campo<ComboBox>(f, "cmbMedico").Text;
+                    Schermo.Clic(f, "btnChiudi");
+                }
+            });
+            Assert.Equal(0, accountSenzaEmail);
+            var utenti = Letta().Utenti;
+            Assert.Equal(new[] { "Agenda_Dott._Mario_Rossi/1/1", "Agenda_Dott.ssa_Laura_Bianchi/2/2" }, utenti.Select(u => u.calendario + "/" + u.medico + "/" + u.studio));
+            var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
+            Assert.Equal("#FF8000", calendari.Single(c => c.Id == utenti[0].idcalendario).BackgroundColor);
+            Assert.Equal("#0080FF", calendari.Single(c => c.Id == utenti[1].idcalendario).BackgroundColor);
+            Assert.Equal("Agenda_Dott._Mario_Rossi", calendarioMostrato);
+            Assert.Equal("Dott. Mario Rossi", medicoMostrato);
+        }
+    }
+}
