@@ -15,7 +15,7 @@ cp -r "$repo/tests/AgendaSync.Tests/bin/Debug/net48/." "$exe/"
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 cp -r "$packages/xunit.runner.console/2.9.3/tools/net48/." "$exe/"
 printf '{"installed":{"client_id":"stand-in.apps.googleusercontent.com","client_secret":"stand-in","auth_uri":"https://accounts.google.com/o/oauth2/auth","token_uri":"https://oauth2.googleapis.com/token","redirect_uris":["http://localhost"]}}' > "$exe/credentials.json"
-"$repo/stubs/quaderno/google-signin.sh" "$exe" studio.esempio@gmail.com
+"$repo/stubs/quaderno/google-signin.sh" "$exe" studio.esempio@gmail.com studio.secondo@gmail.com
 export AGENDASYNC_GOOGLE_STORE=$book/google MONO_IOMAP=all LANG=it_IT.UTF-8
 export ODBCSYSINI=$repo/stubs/vfpodbc/bin ODBCINI=$repo/stubs/vfpodbc/bin/odbc.ini
 port=${AGENDASYNC_INTERNET_PORT:-18081}

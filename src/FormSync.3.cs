@@ -44,8 +44,8 @@ namespace AgendaSync
                 {
                     if (appucale.db_operaca != 0 && appucale.db_operaqu != 0)
                     {
-                        //il calendario ha piu operazioni quindi ignoro o correggo quella sul quaderno
-                        if (appucale.db_datatam <= appucale.db_caupdat)
+                        //entrambi hanno un'operazione: vince la modifica più recente, l'altra si azzera
+                        if (appucale.db_datatam >= appucale.db_caupdat)
                         {
                             appucale.db_operaca = 0;
 
@@ -438,7 +438,7 @@ namespace AgendaSync
                                         {
                                             for (int i = 1; i < noteArray.Length; i++)
                                             {
-                                                qry.Append(" UPDATE Appunta SET  ");
+                                                qry.Append(" UPDATE appucale SET  ");
                                                 qry.Append(" db_note = db_note + '" + noteArray[i] + "' ");
                                                 qry.Append(" WHERE db_xxcode = ? ; ");
                                             }

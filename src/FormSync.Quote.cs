@@ -61,7 +61,10 @@ namespace AgendaSync
                         {
                             ControlloQuota(HotCont, DataEConsole);
 
-                            getRequest = service.Events.Get(Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
+                            // The event lives in the calendar of the old doctor's account, which
+                            // may be on another e-mail than the last calendar synced.
+                            var serviceCal = GUtils.GetService(dataSetConfig1.Utenti.First(x => x.idcalendario == Staap.db_caidcal.Trim()).email);
+                            getRequest = serviceCal.Events.Get(Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
 
                             getRequest.TimeZone = Program.timeZone;
 
@@ -80,7 +83,7 @@ namespace AgendaSync
                             // 4.
                             eventCalendar.Sequence = (int)Staap.db_caseque + 1;
 
-                            updateReq = service.Events.Update(eventCalendar, Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
+                            updateReq = serviceCal.Events.Update(eventCalendar, Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
 
                             eventCalendar = updateReq.Execute();
                             apCancellatiOn++;
@@ -135,8 +138,7 @@ namespace AgendaSync
                         {
                             errCanc++;
                             Program.logger.Error("Errore DB: " + exc.Message);
-                            // qry may still hold the previous row's query, or be null if nothing
-                            // was built yet, in which case ToString throws out of this handler.
+                            // qry may still hold the previous row's query.
                             Program.logger.Error("Query: " + qry.ToString());
 
                             bgWorker.ReportProgress(percentuale, exc.Message);

@@ -73,7 +73,7 @@ namespace AgendaSync
         private DateTime ultimoUpload;
         private TimeSpan timeIn;
         private TimeSpan timeOut;
-        private StringBuilder qry;
+        private StringBuilder qry = new StringBuilder();
         private Google.Apis.Calendar.v3.EventsResource.GetRequest getRequest;
         private Google.Apis.Calendar.v3.EventsResource.UpdateRequest updateReq;
 

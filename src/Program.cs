@@ -66,6 +66,8 @@ namespace AgendaSync
         [STAThread]
         static void Main(string[] args)
         {
+            // log4net reads its appenders from the exe's config file.
+            XmlConfigurator.Configure();
             // controllo se è già attiva una istanza
             if (System.Diagnostics.Process.GetProcessesByName(Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location)).Count() > 1) return;
 

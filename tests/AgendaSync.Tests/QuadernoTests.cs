@@ -19,20 +19,26 @@ namespace AgendaSync.Tests
         /// </summary>
         internal static string ConfigConUnAccount()
         {
-            Program.pathCredenziali = cartella;
-            var calendario = GUtils.GetService(Email).Calendars.Insert(new Google.Apis.Calendar.v3.Data.Calendar { Summary = "Agenda_Dott._Mario_Rossi" }).Execute();
-            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
             var config = Schermo.Impostazioni();
+            var id = Account(config, Email, 1, "Agenda_Dott._Mario_Rossi");
+            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
+            config.WriteXml(cartella + "GOCASYNC.xml");
+            return id;
+        }
+
+        /// <summary>Adds an active account for the doctor (studio = doctor) on a new calendar of the e-mail; returns the calendar's id.</summary>
+        internal static string Account(DataSetConfig config, string email, int medico, string calendario)
+        {
+            Program.pathCredenziali = cartella;
+            var nuovo = GUtils.GetService(email).Calendars.Insert(new Google.Apis.Calendar.v3.Data.Calendar { Summary = calendario }).Execute();
             var ute = config.Utenti.NewUtentiRow();
-            ute.email = Email;
-            ute.calendario = "Agenda_Dott._Mario_Rossi";
-            ute.idcalendario = calendario.Id;
-            ute.medico = 1;
-            ute.studio = 1;
+            ute.email = email;
+            ute.calendario = calendario;
+            ute.idcalendario = nuovo.Id;
+            ute.medico = ute.studio = medico;
             ute.attivo = true;
             config.Utenti.AddUtentiRow(ute);
-            config.WriteXml(cartella + "GOCASYNC.xml");
-            return calendario.Id;
+            return nuovo.Id;
         }
 
         /// <summary>Starts the program in manual mode, presses Sincronizza and returns the log once the sync has ended.</summary>
@@ -92,7 +98,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J4_SincronizzazioneManuale_LeggeIlQuadernoEPortaOnlineAppuntamentoENotaLunga()
+        public void J4_SincronizzazioneManuale_LibroVersoGoogleConNotaLungaEGoogleVersoLibro()
         {
             var idCalendario = ConfigConUnAccount();
             foreach (var f in Directory.GetFiles(Schermo.Quaderno + "USER", "appucale.*")) File.Delete(f);
@@ -130,6 +136,14 @@ namespace AgendaSync.Tests
             Assert.Equal("Russo Marco", evento.Summary.Trim());
             Assert.Contains("seconda riga con l'apostrofo", evento.Description);
             Assert.Equal(new DateTime(DateTime.Today.AddDays(4).Year, DateTime.Today.AddDays(4).Month, DateTime.Today.AddDays(4).Day, 16, 30, 0), evento.Start.DateTime);
+
+            // An event created online arrives in the book, for the account's doctor.
+            System.Threading.Thread.Sleep(1100);
+            var inizio = DateTime.Today.AddDays(6).AddHours(11);
+            GUtils.GetService(Email).Events.Insert(new Google.Apis.Calendar.v3.Data.Event { Summary = "Gallo Sara", Start = new Google.Apis.Calendar.v3.Data.EventDateTime { DateTime = inizio }, End = new Google.Apis.Calendar.v3.Data.EventDateTime { DateTime = inizio.AddMinutes(30) } }, idCalendario).Execute();
+            Assert.DoesNotContain("Errore", Sincronizza());
+            var arrivato = SincroTests.Tabella("APPUNTA").Select().Single(r => ((string)r["db_apdescr"]).Trim() == "Gallo Sara");
+            Assert.Equal(new object[] { inizio.Date, 11m, 1m }, new[] { arrivato["db_apdata"], arrivato["db_aporein"], arrivato["db_apmedic"] });
         }
     }
 }

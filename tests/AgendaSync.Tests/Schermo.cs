@@ -81,6 +81,11 @@ namespace AgendaSync.Tests
                     limite = DateTime.Now.AddSeconds(10);
                 }
             }
+            // The program never disposes its dialogs, and Mono's finalizer of an undisposed form
+            // crashes the runner at exit: they are disposed here, on the UI thread.
+            var chiusi = new ManualResetEventSlim();
+            richieste.Add(() => { foreach (var f in visti) f.Dispose(); chiusi.Set(); });
+            chiusi.Wait();
             if (errore != null) throw new Exception("Errore durante l'esecuzione", errore is TargetInvocationException ? errore.InnerException : errore);
         }
 

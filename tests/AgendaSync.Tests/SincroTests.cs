@@ -1,0 +1,183 @@
+using System;
+using System.Data;
+using System.Data.Odbc;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Google.Apis.Calendar.v3.Data;
+using Xunit;
+
+namespace AgendaSync.Tests
+{
+    /// <summary>J4 and J5: the two-way sync and the reset, through the buttons, the driver and the Google stand-in.</summary>
+    [Collection("Programma")]
+    public class SincroTests
+    {
+        private static readonly string cartella = Schermo.CartellaProgramma;
+        private static readonly string user = Schermo.Quaderno + "USER";
+        private const string Email = QuadernoTests.Email;
+
+        /// <summary>Runs SQL on the book's USER tables, values as parameters.</summary>
+        internal static void Sql(string sql, params object[] valori)
+        {
+            using (var conn = new OdbcConnection(GUtils.GetConnectionString(user, true)))
+            {
+                var cmd = new OdbcCommand(sql, conn);
+                foreach (var v in valori) cmd.Parameters.Add(new OdbcParameter { Value = v });
+                conn.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        internal static DataTable Tabella(string nome)
+        {
+            var tabella = new DataTable();
+            using (var conn = new OdbcConnection(GUtils.GetConnectionString(user, true)))
+                new OdbcDataAdapter("SELECT * FROM " + nome, conn).Fill(tabella);
+            return tabella;
+        }
+
+        internal static void NuovoAppuntamento(string codice, int medico, string nome, string nota)
+        {
+            Sql("INSERT INTO APPUNTA (db_apdata, db_aporein, db_aporeou, db_apstudi, db_apmedic, db_appacod, db_apdescr, db_note, db_guardia, db_datatim, db_xxcode) VALUES (?, 10.00, 10.30, ?, ?, '', ?, ?, 'V', ?, ?)",
+                DateTime.Today.AddDays(2), medico, medico, nome, nota, DateTime.Now, codice);
+        }
+
+        private static string NotaQuaderno(string codice)
+        {
+            return (string)Tabella("APPUNTA").Select().Single(r => ((string)r["db_xxcode"]).Trim() == codice)["db_note"];
+        }
+
+        internal static DataSetUser.appucaleRow Legame(string codice)
+        {
+            var appucale = new DataSetUser.appucaleDataTable();
+            using (var conn = new OdbcConnection(GUtils.GetConnectionString(user, true)))
+                new DataSetUserTableAdapters.appucaleTableAdapter { Connection = conn }.Fill(appucale);
+            return appucale.SingleOrDefault(r => r.db_xxcode.Trim() == codice);
+        }
+
+        private static DataSetConfig Letta()
+        {
+            var config = new DataSetConfig();
+            config.ReadXml(cartella + "GOCASYNC.xml");
+            return config;
+        }
+
+        private static Event Evento(string codice, int account = 0, string email = Email)
+        {
+            return GUtils.GetService(email).Events.Get(Letta().Utenti[account].idcalendario, Legame(codice).db_caid.Trim()).Execute();
+        }
+
+        private static void ModificaOnline(string codice, string descrizione)
+        {
+            // The next sync asks for changes from one second after the newest it has seen.
+            System.Threading.Thread.Sleep(1100);
+            var evento = Evento(codice);
+            evento.Description = descrizione;
+            GUtils.GetService(Email).Events.Update(evento, Letta().Utenti[0].idcalendario, evento.Id).Execute();
+        }
+
+        /// <summary>
+        /// Writes the configuration, drops the archive and runs the first sync (which creates the
+        /// archive and recreates the calendars); then the given appointments go online with a second sync.
+        /// </summary>
+        private static void Predisponi(DataSetConfig config, params string[] appuntamenti)
+        {
+            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
+            config.WriteXml(cartella + "GOCASYNC.xml");
+            foreach (var f in Directory.GetFiles(user, "appucale.*")) File.Delete(f);
+            Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
+            for (int i = 0; i < appuntamenti.Length; i += 2) NuovoAppuntamento(appuntamenti[i], 1, appuntamenti[i + 1], "nota iniziale");
+            Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
+        }
+
+        private static DataSetConfig UnAccount()
+        {
+            var config = Schermo.Impostazioni();
+            QuadernoTests.Account(config, Email, 1, "Agenda_Dott._Mario_Rossi");
+            return config;
+        }
+
+        [Fact]
+        public void ModificataSuEntrambiILati_VinceLaModificaPiùRecente()
+        {
+            Predisponi(UnAccount(), "ZQ1T10001", "Conte Elena", "ZQ1T10002", "Marino Luca");
+            // The first: the book, then Google later. The second: Google, then the book later.
+            Sql("UPDATE APPUNTA SET db_note = ?, db_datatim = ? WHERE db_xxcode = ?", "dal quaderno", DateTime.Now.AddMinutes(-1), "ZQ1T10001");
+            ModificaOnline("ZQ1T10001", "da google");
+            ModificaOnline("ZQ1T10002", "da google");
+            Sql("UPDATE APPUNTA SET db_note = ?, db_datatim = ? WHERE db_xxcode = ?", "dal quaderno", DateTime.Now.AddMinutes(1), "ZQ1T10002");
+            Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
+            Assert.Equal(new[] { "da google", "da google" }, new[] { NotaQuaderno("ZQ1T10001"), Evento("ZQ1T10001").Description });
+            Assert.Equal(new[] { "dal quaderno", "dal quaderno" }, new[] { NotaQuaderno("ZQ1T10002"), Evento("ZQ1T10002").Description });
+        }
+
+        [Fact]
+        public void NotaLungaModificataOnline_ArrivaUnaVoltaEIntera()
+        {
+            Predisponi(UnAccount(), "ZQ1T20001", "Ricci Paolo");
+            var lunga = string.Join(" ", Enumerable.Range(1, 120).Select(i => "nota" + i));
+            ModificaOnline("ZQ1T20001", lunga);
+            Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
+            Assert.Equal(lunga, NotaQuaderno("ZQ1T20001"));
+            Assert.Equal(lunga, Legame("ZQ1T20001").db_note);
+        }
+
+        [Fact]
+        public void SpostatoAUnMedicoSenzaAccount_AnnullaLEventoSullAltraEmail()
+        {
+            var config = UnAccount();
+            QuadernoTests.Account(config, "studio.secondo@gmail.com", 2, "Agenda_Dott.ssa_Laura_Bianchi");
+            Predisponi(config, "ZQ1T30001", "Lombardi Ugo");
+            var evento = Evento("ZQ1T30001");
+            Sql("UPDATE APPUNTA SET db_apmedic = 3, db_datatim = ? WHERE db_xxcode = ?", DateTime.Now, "ZQ1T30001");
+            var log = QuadernoTests.Sincronizza();
+            Assert.Contains("Appuntamento cancellato online: Lombardi Ugo", log);
+            Assert.Equal("cancelled", GUtils.GetService(Email).Events.Get(Letta().Utenti[0].idcalendario, evento.Id).Execute().Status);
+            Assert.Null(Legame("ZQ1T30001"));
+        }
+
+        [Fact]
+        public void ChiamataGoogleFallita_LaRigaSiRiprovaELeAltreProseguono()
+        {
+            Predisponi(UnAccount(), "ZQ1T40001", "Fontana Rita", "ZQ1T40002", "Galli Bruno");
+            // The first event is gone online; the second has a change waiting to go to Google.
+            Sql("UPDATE appucale SET db_caid = ?, db_operaqu = 2 WHERE db_xxcode = ?", "evento-rimosso", "ZQ1T40001");
+            Sql("UPDATE appucale SET db_apdescr = ?, db_operaqu = 2 WHERE db_xxcode = ?", "Galli Bruno Maria", "ZQ1T40002");
+            var log = QuadernoTests.Sincronizza();
+            Assert.Contains("Errore aggiornamento appuntamento online: Fontana Rita", log);
+            Assert.DoesNotContain("Errore calendario", log);
+            Assert.Equal("Galli Bruno Maria", Evento("ZQ1T40002").Summary);
+            var fallito = Legame("ZQ1T40001");
+            Assert.Equal("KO", fallito.db_respons.Trim());
+            Assert.Equal(2, fallito.db_operaqu);
+        }
+
+        [Fact]
+        public void J5_Reset_AcquisisceINuoviOnlineERicreaIlCalendario()
+        {
+            Predisponi(UnAccount(), "ZQ1T50001", "Bruno Carla");
+            var vecchio = Letta().Utenti[0].idcalendario;
+            var google = GUtils.GetService(Email);
+            google.Acl.Insert(new AclRule { Role = "reader" }, vecchio).Execute();
+            var voce = google.CalendarList.Get(vecchio).Execute();
+            voce.ColorId = "7";
+            google.CalendarList.Update(voce, vecchio).Execute();
+            var inizio = DateTime.Today.AddDays(5).AddHours(12);
+            google.Events.Insert(new Event { Summary = "Solo Online", Start = new EventDateTime { DateTime = inizio }, End = new EventDateTime { DateTime = inizio.AddMinutes(30) } }, vecchio).Execute();
+            Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
+            {
+                if (Schermo.ÈMessaggio(f)) { Schermo.Rispondi(f, DialogResult.Yes); return; }
+                Schermo.Clic(f, "btnReset");
+                while (Schermo.Campo<System.ComponentModel.BackgroundWorker>(f, "bgWorker").IsBusy || !Schermo.Campo<Button>(f, "btnSync").Enabled) Schermo.Attendi(200);
+                f.Close();
+            }, 120);
+            var nuovo = Letta().Utenti[0].idcalendario;
+            Assert.NotEqual(vecchio, nuovo);
+            Assert.Equal("7", google.CalendarList.Get(nuovo).Execute().ColorId);
+            Assert.Contains(google.Acl.List(nuovo).Execute().Items, r => r.Role == "reader");
+            Assert.Contains(Tabella("APPUNTA").Select(), r => ((string)r["db_apdescr"]).Trim() == "Solo Online");
+            Assert.DoesNotContain(Tabella("appucale").Select(), r => Convert.ToInt32(r["db_apmedic"]) == 1);
+        }
+    }
+}
