@@ -642,7 +642,7 @@ namespace AgendaSync
                 {
                     if ((nominativoSanificato.Substring(posDAta)).Trim().IndexOf(" ") >= 0 || (nominativoSanificato.Substring(0, posDAta)).Trim().IndexOf(" ") >= 0)
                     {
-                        PosNome = posDAta + 1 + spaziavanti;
+                        PosNome = posDAta + spaziavanti;
                     }
                     else
                     {

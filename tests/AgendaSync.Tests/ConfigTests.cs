@@ -21,9 +21,7 @@ namespace AgendaSync.Tests
 
         private static DataSetConfig Letta()
         {
-            var config = new DataSetConfig();
-            config.ReadXml(cartella + "GOCASYNC.xml");
-            return config;
+            return SincroTests.Letta();
         }
 
         /// <summary>
@@ -248,6 +246,49 @@ namespace AgendaSync.Tests
             Assert.Equal("#0080FF", calendari.Single(c => c.Id == utenti[1].idcalendario).BackgroundColor);
             Assert.Equal("Agenda_Dott._Mario_Rossi", calendarioMostrato);
             Assert.Equal("Dott. Mario Rossi", medicoMostrato);
+        }
+
+        [Fact]
+        public void J11_RecuperoVecchiaVersione_AlPrimoAvvioEDalPulsante()
+        {
+            // The book stand-in lays out the old version's files and calendars.
+            var repo = Path.GetFullPath(Path.Combine(Schermo.Quaderno, "..", ".."));
+            System.Diagnostics.Process.Start("bash", string.Format("\"{0}/stubs/quaderno/vecchia-versione.sh\" \"{1}\" {2}", repo, Schermo.Quaderno, Email)).WaitForExit();
+            File.Delete(Schermo.Quaderno + "CONFIG/GOCASYNC.PIX");
+            int recuperatiDalPulsante = 0;
+            var messaggi = new List<string>();
+            try
+            {
+                // First start: the recovery asks its questions while the main window loads; the
+                // window is closed once it is shown.
+                Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
+                {
+                    if (Schermo.ÈMessaggio(f)) { messaggi.Add(Schermo.Testo(f)); Schermo.Rispondi(f, DialogResult.Yes); }
+                    else if (Application.OpenForms.Cast<Form>().Any(Schermo.ÈMessaggio)) f.Shown += (o, e) => f.BeginInvoke((Action)f.Close);
+                    else f.Close();
+                });
+                Assert.Contains(messaggi, m => m.Contains("Il calendaro Agenda Note non è presente"));
+                Configura("M4G3_5YNC", f =>
+                {
+                    if (!(f is Config)) return;
+                    Schermo.Clic(f, "btnVecchiaVers");
+                    recuperatiDalPulsante = Schermo.Campo<DataSetConfig>(f, "dataSetConfig").Utenti.Count;
+                    Schermo.Clic(f, "btnChiudi");
+                });
+            }
+            finally
+            {
+                foreach (var f in new[] { "PALM_VE3", "PALM_CA3", "PALM_PE3", "STARTUP" }) File.Delete(Schermo.Quaderno + "CONFIG/" + f + ".PIX");
+            }
+            var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
+            var letta = Letta();
+            Assert.Equal(new[] { "True/Agenda Rossi/1/1", "True/Agenda Bianchi/2/2", "False//0/0" }, letta.Utenti.Select(u => u.attivo + "/" + u.calendario + "/" + u.medico + "/" + u.studio));
+            Assert.Equal(calendari.First(c => c.Summary == "Agenda Rossi").Id, letta.Utenti[0].idcalendario);
+            Assert.True(letta.Impostazioni[0].storico, "archivio storico recuperato da guida.dbf");
+            var locale = new DataSetConfigLocale();
+            locale.ReadXml(cartella + "GOCALOCA.xml");
+            Assert.Equal(Schermo.Quaderno, locale.Configurazioni.First().PercorsoServer);
+            Assert.Equal(6, recuperatiDalPulsante);
         }
     }
 }

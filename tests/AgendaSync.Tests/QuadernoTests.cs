@@ -41,17 +41,21 @@ namespace AgendaSync.Tests
             return nuovo.Id;
         }
 
-        /// <summary>Starts the program in manual mode, presses Sincronizza and returns the log once the sync has ended.</summary>
-        internal static string Sincronizza()
+        /// <summary>
+        /// Starts the program in manual mode, presses Sincronizza (or Contatti, with its worker)
+        /// and returns the log once the work has ended; then, if given, hands the window on.
+        /// </summary>
+        internal static string Sincronizza(string pulsante = "btnSync", string lavoro = "bgWorker", Action<Form> poi = null)
         {
             string log = null;
             Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
             {
                 if (Schermo.ÈMessaggio(f)) { Schermo.Rispondi(f, DialogResult.No); return; }
-                if (!(f is FormSync)) return;
-                Schermo.Clic(f, "btnSync");
-                var worker = Schermo.Campo<System.ComponentModel.BackgroundWorker>(f, "bgWorker");
-                while (worker.IsBusy || !Schermo.Campo<Button>(f, "btnSync").Enabled) Schermo.Attendi(200);
+                if (!(f is FormSync)) { if (poi != null) poi(f); return; }
+                Schermo.Clic(f, pulsante);
+                var worker = Schermo.Campo<System.ComponentModel.BackgroundWorker>(f, lavoro);
+                while (worker.IsBusy || !Schermo.Campo<Button>(f, pulsante).Enabled) Schermo.Attendi(200);
+                if (poi != null) poi(f);
                 log = Schermo.Campo<TextBox>(f, "txtArea").Text;
                 f.Close();
             }, 120);

@@ -85,7 +85,7 @@ namespace AgendaSync.Tests
             // crashes the runner at exit: they are disposed here, on the UI thread.
             var chiusi = new ManualResetEventSlim();
             richieste.Add(() => { foreach (var f in visti) f.Dispose(); chiusi.Set(); });
-            chiusi.Wait();
+            chiusi.Wait(10000);
             if (errore != null) throw new Exception("Errore durante l'esecuzione", errore is TargetInvocationException ? errore.InnerException : errore);
         }
 

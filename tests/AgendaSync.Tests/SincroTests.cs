@@ -20,7 +20,12 @@ namespace AgendaSync.Tests
         /// <summary>Runs SQL on the book's USER tables, values as parameters.</summary>
         internal static void Sql(string sql, params object[] valori)
         {
-            using (var conn = new OdbcConnection(GUtils.GetConnectionString(user, true)))
+            SqlSu(user, sql, valori);
+        }
+
+        internal static void SqlSu(string archivio, string sql, params object[] valori)
+        {
+            using (var conn = new OdbcConnection(GUtils.GetConnectionString(archivio, true)))
             {
                 var cmd = new OdbcCommand(sql, conn);
                 foreach (var v in valori) cmd.Parameters.Add(new OdbcParameter { Value = v });
@@ -56,7 +61,7 @@ namespace AgendaSync.Tests
             return appucale.SingleOrDefault(r => r.db_xxcode.Trim() == codice);
         }
 
-        private static DataSetConfig Letta()
+        internal static DataSetConfig Letta()
         {
             var config = new DataSetConfig();
             config.ReadXml(cartella + "GOCASYNC.xml");
@@ -178,6 +183,25 @@ namespace AgendaSync.Tests
             Assert.Contains(google.Acl.List(nuovo).Execute().Items, r => r.Role == "reader");
             Assert.Contains(Tabella("APPUNTA").Select(), r => ((string)r["db_apdescr"]).Trim() == "Solo Online");
             Assert.DoesNotContain(Tabella("appucale").Select(), r => Convert.ToInt32(r["db_apmedic"]) == 1);
+        }
+
+        [Fact]
+        public void J7_Stampa_ElencaLeRigheDellUltimaSincronizzazione()
+        {
+            Predisponi(UnAccount());
+            NuovoAppuntamento("ZQ1T70001", 1, "Moretti Ada", "");
+            var righe = new System.Collections.Generic.List<string>();
+            QuadernoTests.Sincronizza(poi: f =>
+            {
+                if (f is FormSync) Schermo.Clic(f, "btnStampa");
+                else
+                {
+                    foreach (DataGridViewRow r in Schermo.Campo<DataGridView>(f, "logSincroDataGridView").Rows)
+                        righe.Add(string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
+                    Schermo.Chiudi(f);
+                }
+            });
+            Assert.Contains(righe, r => r.Contains("Moretti Ada") && r.Contains("Dott. Mario Rossi"));
         }
     }
 }
