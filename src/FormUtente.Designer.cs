@@ -156,8 +156,8 @@ namespace AgendaSync
             // cmbStudio
             // 
             this.cmbStudio.DataBindings.Add(new System.Windows.Forms.Binding("SelectedValue", this.utentiBindingSource, "studio", true));
-            this.cmbStudio.DataSource = this.dataSetConfigQuaderno1.AGENDASTUDI;
-            this.cmbStudio.DisplayMember = "db_agstdescr";
+            this.cmbStudio.DataSource = this.dataSetConfigQuaderno1;
+            this.cmbStudio.DisplayMember = "AGENDASTUDI.db_agstdescr";
             this.cmbStudio.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbStudio.FormattingEnabled = true;
             this.cmbStudio.Location = new System.Drawing.Point(3, 108);
@@ -175,8 +175,8 @@ namespace AgendaSync
             // cmbMedico
             // 
             this.cmbMedico.DataBindings.Add(new System.Windows.Forms.Binding("SelectedValue", this.utentiBindingSource, "medico", true));
-            this.cmbMedico.DataSource = this.dataSetConfigQuaderno1.AGENDAMEDICI;
-            this.cmbMedico.DisplayMember = "db_agmedesc";
+            this.cmbMedico.DataSource = this.dataSetConfigQuaderno1;
+            this.cmbMedico.DisplayMember = "AGENDAMEDICI.db_agmedesc";
             this.cmbMedico.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbMedico.FormattingEnabled = true;
             this.cmbMedico.Location = new System.Drawing.Point(3, 63);
