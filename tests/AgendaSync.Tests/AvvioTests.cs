@@ -73,12 +73,8 @@ namespace AgendaSync.Tests
             Assert.Equal(new[] { "FormSync", "FormReport", "Config" }, aperte);
             Assert.Equal(3, medici);
             Assert.Equal(2, studi);
-            var locale = new DataSetConfigLocale();
-            locale.ReadXml(cartella + "GOCALOCA.xml");
-            Assert.Equal(Schermo.Quaderno, locale.Configurazioni.First().PercorsoServer);
-            var config = new DataSetConfig();
-            config.ReadXml(cartella + "GOCASYNC.xml");
-            Assert.Equal(60, config.Impostazioni.First().secondi);
+            Assert.Equal(Schermo.Quaderno, Schermo.PercorsoServer());
+            Assert.Equal(60, Schermo.Configurazione().Impostazioni.First().secondi);
             Assert.False(File.Exists(Schermo.Quaderno + "CONFIG/GOCASYNC.PIX"));
 
             Schermo.Avvia(new[] { "M4G3_5YNC" }, f => f.Close());

@@ -19,11 +19,6 @@ namespace AgendaSync.Tests
             foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
         }
 
-        private static DataSetConfig Letta()
-        {
-            return SincroTests.Letta();
-        }
-
         /// <summary>
         /// Starts the program from scratch, opens Configurazioni and hands it and every window
         /// opened from it to gestore; message boxes are answered Yes and their texts collected.
@@ -74,7 +69,7 @@ namespace AgendaSync.Tests
                 Schermo.Clic(f, "btnChiudi");
             });
             Assert.True(attivoInvertito && esportaInvertito, "il doppio clic inverte attivo, poi esporta");
-            Assert.Empty(Letta().Utenti);
+            Assert.Empty(Schermo.Configurazione().Utenti);
 
             Configura("A4G3_5YNC", f =>
             {
@@ -88,11 +83,9 @@ namespace AgendaSync.Tests
                 Schermo.Campo<TextBox>(f, "txtPercorso").Text = percorso;
                 Schermo.Clic(f, "btnSalva");
             });
-            var imp = Letta().Impostazioni.First();
+            var imp = Schermo.Configurazione().Impostazioni.First();
             Assert.Equal(new object[] { 90, 6, true, false }, new object[] { imp.secondi, imp.ciclicalendar, imp.autostart, imp.ridotto });
-            var locale = new DataSetConfigLocale();
-            locale.ReadXml(cartella + "GOCALOCA.xml");
-            Assert.Equal(percorso, locale.Configurazioni.First().PercorsoServer);
+            Assert.Equal(percorso, Schermo.PercorsoServer());
         }
 
         [Fact]
@@ -107,7 +100,7 @@ namespace AgendaSync.Tests
                 {
                     var griglia = Schermo.Campo<DataGridView>(f, "utentiDataGridView");
                     Schermo.Clic(f, "btnNuovo");
-                    salvato = Letta().Utenti.Single();
+                    salvato = Schermo.Configurazione().Utenti.Single();
                     passo = 1;
                     griglia.Rows[0].Selected = true;
                     Schermo.Clic(f, "btnModifica");
@@ -146,7 +139,7 @@ namespace AgendaSync.Tests
             Assert.True(calendariLetti > 0, "i calendari dell'account sono elencati");
             Assert.Equal(new object[] { Email, "Agenda_Prova", "Pazienti_Prova", 2, 1 }, new object[] { salvato.email, salvato.calendario, salvato.gruppo, salvato.medico, salvato.studio });
             Assert.Equal("Agenda_Prova", scelto);
-            Assert.Empty(Letta().Utenti);
+            Assert.Empty(Schermo.Configurazione().Utenti);
             // Both were created online with the ids saved, then deleted from the account window.
             var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
             Assert.DoesNotContain(calendari, c => c.Id == salvato.idcalendario || c.Summary == "Agenda_Prova");
@@ -160,7 +153,7 @@ namespace AgendaSync.Tests
         public void Account_RegoleDiSalvataggioECaselleNulle()
         {
             QuadernoTests.ConfigConUnAccount();
-            var config = Letta();
+            var config = Schermo.Configurazione();
             var gruppo = GUtils.GetPeopleService(Email).ContactGroups.Create(new Google.Apis.PeopleService.v1.Data.CreateContactGroupRequest { ContactGroup = new Google.Apis.PeopleService.v1.Data.ContactGroup { Name = "Gruppo_Regole" } }).Execute();
             config.Utenti[0].esporta = true;
             config.Utenti[0].idgruppo = gruppo.ResourceName;
@@ -197,7 +190,7 @@ namespace AgendaSync.Tests
             Assert.True(caselleVuote, "un flag nullo si vede non spuntato");
             Assert.Contains(messaggi, m => m.Contains("Il calendario scelto è già usato in altro account"));
             Assert.Contains(messaggi, m => m.Contains("Il medico scelto è già usato in altro account"));
-            var copia = Letta().Utenti[1];
+            var copia = Schermo.Configurazione().Utenti[1];
             Assert.Equal(new object[] { "Agenda_Regole", altro.Id, 0, 0 }, new object[] { copia.calendario, copia.idcalendario, copia.medico, copia.studio });
             Assert.True(copia.IsidgruppoNull() ? copia.IsNull("gruppo") : copia.idgruppo == gruppo.ResourceName && copia.gruppo == gruppo.Name, "gruppo e id concordano");
         }
@@ -212,7 +205,7 @@ namespace AgendaSync.Tests
                 if (f is Config)
                 {
                     Schermo.Clic(f, "btnAutoCompila");
-                    accountSenzaEmail = Letta().Utenti.Count;
+                    accountSenzaEmail = Schermo.Configurazione().Utenti.Count;
                     Schermo.Clic(f, "btnAutoCompila");
                     Schermo.Campo<DataGridView>(f, "utentiDataGridView").Rows[0].Selected = true;
                     Schermo.Clic(f, "btnModifica");
@@ -239,7 +232,7 @@ namespace AgendaSync.Tests
                 }
             });
             Assert.Equal(0, accountSenzaEmail);
-            var utenti = Letta().Utenti;
+            var utenti = Schermo.Configurazione().Utenti;
             Assert.Equal(new[] { "Agenda_Dott._Mario_Rossi/1/1", "Agenda_Dott.ssa_Laura_Bianchi/2/2" }, utenti.Select(u => u.calendario + "/" + u.medico + "/" + u.studio));
             var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
             Assert.Equal("#FF8000", calendari.Single(c => c.Id == utenti[0].idcalendario).BackgroundColor);
@@ -281,13 +274,11 @@ namespace AgendaSync.Tests
                 foreach (var f in new[] { "PALM_VE3", "PALM_CA3", "PALM_PE3", "STARTUP" }) File.Delete(Schermo.Quaderno + "CONFIG/" + f + ".PIX");
             }
             var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
-            var letta = Letta();
+            var letta = Schermo.Configurazione();
             Assert.Equal(new[] { "True/Agenda Rossi/1/1", "True/Agenda Bianchi/2/2", "False//0/0" }, letta.Utenti.Select(u => u.attivo + "/" + u.calendario + "/" + u.medico + "/" + u.studio));
             Assert.Equal(calendari.First(c => c.Summary == "Agenda Rossi").Id, letta.Utenti[0].idcalendario);
             Assert.True(letta.Impostazioni[0].storico, "archivio storico recuperato da guida.dbf");
-            var locale = new DataSetConfigLocale();
-            locale.ReadXml(cartella + "GOCALOCA.xml");
-            Assert.Equal(Schermo.Quaderno, locale.Configurazioni.First().PercorsoServer);
+            Assert.Equal(Schermo.Quaderno, Schermo.PercorsoServer());
             Assert.Equal(6, recuperatiDalPulsante);
         }
     }

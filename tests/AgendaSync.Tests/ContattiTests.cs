@@ -30,8 +30,7 @@ namespace AgendaSync.Tests
             ute.gruppo = gruppo;
             ute.idgruppo = nuovo.ResourceName;
             config.Utenti.AddUtentiRow(ute);
-            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
-            config.WriteXml(cartella + "GOCASYNC.xml");
+            Schermo.ScriviConfigurazione(config);
             return nuovo.ResourceName;
         }
 

@@ -21,8 +21,7 @@ namespace AgendaSync.Tests
         {
             var config = Schermo.Impostazioni();
             var id = Account(config, Email, 1, "Agenda_Dott._Mario_Rossi");
-            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
-            config.WriteXml(cartella + "GOCASYNC.xml");
+            Schermo.ScriviConfigurazione(config);
             return id;
         }
 
@@ -110,9 +109,7 @@ namespace AgendaSync.Tests
             var log = Sincronizza();
             Assert.Contains("Fine lettura dati da quaderno", log);
             Assert.DoesNotContain("Errore", log);
-            var config = new DataSetConfig();
-            config.ReadXml(cartella + "GOCASYNC.xml");
-            idCalendario = config.Utenti.First().idcalendario;
+            idCalendario = Schermo.Configurazione().Utenti.First().idcalendario;
 
             // The book gets an appointment whose note is long enough to be split into several
             // statements (GUtils.SanificaPerDbf cuts at 200 characters).

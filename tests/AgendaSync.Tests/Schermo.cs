@@ -45,6 +45,29 @@ namespace AgendaSync.Tests
             return config;
         }
 
+        /// <summary>Drops the configuration files and their backups, then writes config as the shared configuration.</summary>
+        internal static void ScriviConfigurazione(DataSetConfig config)
+        {
+            foreach (var f in Directory.GetFiles(CartellaProgramma, "GOCA*.xml*")) File.Delete(f);
+            config.WriteXml(CartellaProgramma + "GOCASYNC.xml");
+        }
+
+        /// <summary>The shared configuration as the program last wrote it (GOCASYNC.xml beside the exe).</summary>
+        internal static DataSetConfig Configurazione()
+        {
+            var config = new DataSetConfig();
+            config.ReadXml(CartellaProgramma + "GOCASYNC.xml");
+            return config;
+        }
+
+        /// <summary>The book's path as the program last wrote it in the local configuration (GOCALOCA.xml).</summary>
+        internal static string PercorsoServer()
+        {
+            var locale = new DataSetConfigLocale();
+            locale.ReadXml(CartellaProgramma + "GOCALOCA.xml");
+            return locale.Configurazioni.First().PercorsoServer;
+        }
+
         /// <summary>Starts Program.Main(args) and calls gestore for each window shown, until Main returns.</summary>
         internal static void Avvia(string[] args, Action<Form> gestore, int secondi = 60)
         {

@@ -13,7 +13,6 @@ namespace AgendaSync.Tests
     [Collection("Programma")]
     public class SincroTests
     {
-        private static readonly string cartella = Schermo.CartellaProgramma;
         private static readonly string user = Schermo.Quaderno + "USER";
         private const string Email = QuadernoTests.Email;
 
@@ -61,16 +60,9 @@ namespace AgendaSync.Tests
             return appucale.SingleOrDefault(r => r.db_xxcode.Trim() == codice);
         }
 
-        internal static DataSetConfig Letta()
+        private static Event Evento(string codice)
         {
-            var config = new DataSetConfig();
-            config.ReadXml(cartella + "GOCASYNC.xml");
-            return config;
-        }
-
-        private static Event Evento(string codice, int account = 0, string email = Email)
-        {
-            return GUtils.GetService(email).Events.Get(Letta().Utenti[account].idcalendario, Legame(codice).db_caid.Trim()).Execute();
+            return GUtils.GetService(Email).Events.Get(Schermo.Configurazione().Utenti[0].idcalendario, Legame(codice).db_caid.Trim()).Execute();
         }
 
         private static void ModificaOnline(string codice, string descrizione)
@@ -79,7 +71,7 @@ namespace AgendaSync.Tests
             System.Threading.Thread.Sleep(1100);
             var evento = Evento(codice);
             evento.Description = descrizione;
-            GUtils.GetService(Email).Events.Update(evento, Letta().Utenti[0].idcalendario, evento.Id).Execute();
+            GUtils.GetService(Email).Events.Update(evento, Schermo.Configurazione().Utenti[0].idcalendario, evento.Id).Execute();
         }
 
         /// <summary>
@@ -88,8 +80,7 @@ namespace AgendaSync.Tests
         /// </summary>
         private static void Predisponi(DataSetConfig config, params string[] appuntamenti)
         {
-            foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
-            config.WriteXml(cartella + "GOCASYNC.xml");
+            Schermo.ScriviConfigurazione(config);
             foreach (var f in Directory.GetFiles(user, "appucale.*")) File.Delete(f);
             Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
             for (int i = 0; i < appuntamenti.Length; i += 2) NuovoAppuntamento(appuntamenti[i], 1, appuntamenti[i + 1], "nota iniziale");
@@ -138,7 +129,7 @@ namespace AgendaSync.Tests
             Sql("UPDATE APPUNTA SET db_apmedic = 3, db_datatim = ? WHERE db_xxcode = ?", DateTime.Now, "ZQ1T30001");
             var log = QuadernoTests.Sincronizza();
             Assert.Contains("Appuntamento cancellato online: Lombardi Ugo", log);
-            Assert.Equal("cancelled", GUtils.GetService(Email).Events.Get(Letta().Utenti[0].idcalendario, evento.Id).Execute().Status);
+            Assert.Equal("cancelled", GUtils.GetService(Email).Events.Get(Schermo.Configurazione().Utenti[0].idcalendario, evento.Id).Execute().Status);
             Assert.Null(Legame("ZQ1T30001"));
         }
 
@@ -162,7 +153,7 @@ namespace AgendaSync.Tests
         public void J5_Reset_AcquisisceINuoviOnlineERicreaIlCalendario()
         {
             Predisponi(UnAccount(), "ZQ1T50001", "Bruno Carla");
-            var vecchio = Letta().Utenti[0].idcalendario;
+            var vecchio = Schermo.Configurazione().Utenti[0].idcalendario;
             var google = GUtils.GetService(Email);
             google.Acl.Insert(new AclRule { Role = "reader" }, vecchio).Execute();
             var voce = google.CalendarList.Get(vecchio).Execute();
@@ -177,7 +168,7 @@ namespace AgendaSync.Tests
                 while (Schermo.Campo<System.ComponentModel.BackgroundWorker>(f, "bgWorker").IsBusy || !Schermo.Campo<Button>(f, "btnSync").Enabled) Schermo.Attendi(200);
                 f.Close();
             }, 120);
-            var nuovo = Letta().Utenti[0].idcalendario;
+            var nuovo = Schermo.Configurazione().Utenti[0].idcalendario;
             Assert.NotEqual(vecchio, nuovo);
             Assert.Equal("7", google.CalendarList.Get(nuovo).Execute().ColorId);
             Assert.Contains(google.Acl.List(nuovo).Execute().Items, r => r.Role == "reader");
