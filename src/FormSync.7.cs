@@ -444,7 +444,12 @@ namespace AgendaSync
                     {
                         CalendarListEntry rcal2 = service.CalendarList.Get(newRecalend.Id).Execute();
                         rcal2.ColorId = therecal.ColorId;
-                        service.CalendarList.Update(rcal2, newRecalend.Id).Execute();
+                        rcal2.BackgroundColor = therecal.BackgroundColor;
+                        rcal2.ForegroundColor = therecal.ForegroundColor;
+                        var aggiornaColore = service.CalendarList.Update(rcal2, newRecalend.Id);
+                        // The hex colours (auto-compile gives each doctor's calendar its own) are taken only with ColorRgbFormat.
+                        aggiornaColore.ColorRgbFormat = true;
+                        aggiornaColore.Execute();
                     }
                 }
                 else

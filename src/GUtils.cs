@@ -731,12 +731,13 @@ namespace AgendaSync
         {
             string ret = "";
             //divido la stringa in parti
-            List<String> parti = Enumerable.Range(0, str.Length / chunkSize)
-             .Select(i => str.Substring(i * chunkSize, chunkSize)).ToList();
-            //controllo se non è rimasto qualcosa fuori
-            if (str.Length > parti.Count() * chunkSize)
+            List<String> parti = new List<String>();
+            for (int i = 0, n; i < str.Length; i += n)
             {
-                parti.Add(str.Substring(parti.Count() * chunkSize));
+                // A part never ends between the two quotes of a doubled pair: the literal would close there.
+                n = Math.Min(chunkSize, str.Length - i);
+                if ((n - str.Substring(i, n).TrimEnd('\'').Length) % 2 == 1) n--;
+                parti.Add(str.Substring(i, n));
             }
             //ricompongo la stringa
             foreach (string s in parti)

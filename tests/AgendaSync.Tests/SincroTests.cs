@@ -67,8 +67,8 @@ namespace AgendaSync.Tests
 
         private static void ModificaOnline(string codice, string descrizione)
         {
-            // The next sync asks for changes from one second after the newest it has seen.
-            System.Threading.Thread.Sleep(1100);
+            // The next sync asks for changes from one second after the time it last recorded.
+            while (DateTime.Now <= Schermo.Configurazione().Utenti[0].ultimosync.AddSeconds(1)) System.Threading.Thread.Sleep(100);
             var evento = Evento(codice);
             evento.Description = descrizione;
             GUtils.GetService(Email).Events.Update(evento, Schermo.Configurazione().Utenti[0].idcalendario, evento.Id).Execute();
@@ -109,14 +109,24 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void NotaLungaModificataOnline_ArrivaUnaVoltaEIntera()
+        public void NotaLungaConApostrofoAlTaglio_ArrivaUnaVoltaEInteraNeiDueSensi()
         {
-            Predisponi(UnAccount(), "ZQ1T20001", "Ricci Paolo");
-            var lunga = string.Join(" ", Enumerable.Range(1, 120).Select(i => "nota" + i));
-            ModificaOnline("ZQ1T20001", lunga);
+            // The 200th character is an apostrophe: doubled for FoxPro, the pair sits on the 200-character cut.
+            var parole = string.Join(" ", Enumerable.Range(1, 120).Select(i => "nota" + i));
+            var dalQuaderno = parole.Substring(0, 199) + "'" + parole.Substring(0, 106);
+            Predisponi(UnAccount());
+            NuovoAppuntamento("ZQ1T20001", 1, "Villa Marta", dalQuaderno);
             Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
-            Assert.Equal(lunga, NotaQuaderno("ZQ1T20001"));
-            Assert.Equal(lunga, Legame("ZQ1T20001").db_note);
+            Assert.Equal(dalQuaderno, Evento("ZQ1T20001").Description);
+            var daGoogle = dalQuaderno.Replace("nota", "voto") + " " + parole;
+            ModificaOnline("ZQ1T20001", daGoogle);
+            Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
+            Assert.Equal(daGoogle, NotaQuaderno("ZQ1T20001"));
+            Assert.Equal(daGoogle, Legame("ZQ1T20001").db_note);
+            var dopo = QuadernoTests.Sincronizza();
+            Assert.DoesNotContain("Errore", dopo);
+            Assert.DoesNotContain("Villa Marta", dopo);
+            Assert.Equal(daGoogle, Evento("ZQ1T20001").Description);
         }
 
         [Fact]
@@ -158,7 +168,11 @@ namespace AgendaSync.Tests
             google.Acl.Insert(new AclRule { Role = "reader" }, vecchio).Execute();
             var voce = google.CalendarList.Get(vecchio).Execute();
             voce.ColorId = "7";
-            google.CalendarList.Update(voce, vecchio).Execute();
+            voce.BackgroundColor = "#FF8000";
+            voce.ForegroundColor = "#ffffff";
+            var colore = google.CalendarList.Update(voce, vecchio);
+            colore.ColorRgbFormat = true;
+            colore.Execute();
             var inizio = DateTime.Today.AddDays(5).AddHours(12);
             google.Events.Insert(new Event { Summary = "Solo Online", Start = new EventDateTime { DateTime = inizio }, End = new EventDateTime { DateTime = inizio.AddMinutes(30) } }, vecchio).Execute();
             Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
@@ -170,7 +184,8 @@ namespace AgendaSync.Tests
             }, 120);
             var nuovo = Schermo.Configurazione().Utenti[0].idcalendario;
             Assert.NotEqual(vecchio, nuovo);
-            Assert.Equal("7", google.CalendarList.Get(nuovo).Execute().ColorId);
+            var nuovaVoce = google.CalendarList.Get(nuovo).Execute();
+            Assert.Equal(new[] { "7", "#FF8000", "#ffffff" }, new[] { nuovaVoce.ColorId, nuovaVoce.BackgroundColor, nuovaVoce.ForegroundColor });
             Assert.Contains(google.Acl.List(nuovo).Execute().Items, r => r.Role == "reader");
             Assert.Contains(Tabella("APPUNTA").Select(), r => ((string)r["db_apdescr"]).Trim() == "Solo Online");
             Assert.DoesNotContain(Tabella("appucale").Select(), r => Convert.ToInt32(r["db_apmedic"]) == 1);
