@@ -63,6 +63,7 @@ namespace AgendaSync
         private bool result;
         private bool insert;
         private bool syncError;
+        private bool caricato;
 
         private CalendarService service;
         private PeopleServiceService peopleService;
@@ -164,6 +165,10 @@ namespace AgendaSync
 
         private void FormSync_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again when the window is recreated (ShowInTaskbar below); .NET raises it once.
+            if (caricato) return;
+            caricato = true;
+
             // The 15 icon frames must exist on disk; a missing file throws during Load. The debug
             // build reads them relative to the working directory.
             for (int i = 0; i < 15; i++)
@@ -206,6 +211,8 @@ namespace AgendaSync
                 base.ShowInTaskbar = false;
                 base.WindowState = FormWindowState.Minimized;
                 this.Hide();
+                // Mono recreates the window after Load (ShowInTaskbar) and shows it restored: once shown, it is minimised again, and so hidden.
+                Shown += (s, a) => BeginInvoke(new MethodInvoker(() => WindowState = FormWindowState.Minimized));
             }
 
             CaricaConfigQuaderno();

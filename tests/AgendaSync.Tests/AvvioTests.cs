@@ -109,6 +109,33 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
+        public void J12_AvvioAutomaticoMinimizzato_CaricaUnaVoltaEParteNelVassoio()
+        {
+            var config = Schermo.Impostazioni();
+            config.Impostazioni[0].minimizza = config.Impostazioni[0].autostart = true;
+            QuadernoTests.Account(config, QuadernoTests.Email, 1, "Agenda_Dott._Mario_Rossi");
+            config.WriteXml(cartella + "GOCASYNC.xml");
+            string sincronizzati = null;
+            var stato = FormWindowState.Normal;
+            bool mostrata = false;
+            Schermo.Avvia(new[] { "A4G3_5YNC" }, f =>
+            {
+                var sync = (FormSync)f;
+                while (Schermo.Campo<System.ComponentModel.BackgroundWorker>(sync, "bgWorker").IsBusy) Schermo.Attendi(200);
+                Schermo.Attendi(1000);
+                stato = sync.WindowState;
+                sincronizzati = Schermo.Campo<Label>(sync, "txtSincronizzati").Text;
+                Schermo.Menu(sync, "toolStripMenuMostra");
+                Schermo.Attendi(1000);
+                mostrata = sync.Visible && sync.WindowState == FormWindowState.Normal;
+                Schermo.Menu(sync, "toolStripMenuChiudi");
+            }, 120, nascoste: true);
+            Assert.Equal(FormWindowState.Minimized, stato);
+            Assert.Equal("1", sincronizzati);
+            Assert.True(mostrata, "Mostra dal menu del vassoio la riporta");
+        }
+
+        [Fact]
         public void J12_RiduciEspandiMinimizzaEMenuDelVassoio()
         {
             bool nascostaMinimizzando = false, mostrata = false;

@@ -68,8 +68,8 @@ namespace AgendaSync.Tests
             return locale.Configurazioni.First().PercorsoServer;
         }
 
-        /// <summary>Starts Program.Main(args) and calls gestore for each window shown, until Main returns.</summary>
-        internal static void Avvia(string[] args, Action<Form> gestore, int secondi = 60)
+        /// <summary>Starts Program.Main(args) and calls gestore for each window shown (or only created, with nascoste), until Main returns.</summary>
+        internal static void Avvia(string[] args, Action<Form> gestore, int secondi = 60, bool nascoste = false)
         {
             Exception errore = null;
             var visti = new HashSet<Form>();
@@ -88,7 +88,7 @@ namespace AgendaSync.Tests
                 Thread.Sleep(100);
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (!f.IsHandleCreated || !f.Visible || visti.Contains(f)) continue;
+                    if (!f.IsHandleCreated || !(f.Visible || nascoste) || visti.Contains(f)) continue;
                     visti.Add(f);
                     f.BeginInvoke((Action)(() =>
                     {
