@@ -431,6 +431,9 @@ namespace AgendaSync
             // Reloading from the file discards every unsaved change, including a row added by
             // NuovoUtente or DuplicaUtente. If the file does not exist, the dataset is left
             // untouched.
+            // Under Mono the bound combos would write their values, missing from their lists, into
+            // the row that becomes current while reloading: binding is suspended first.
+            utentiBindingSource.SuspendBinding();
             RicaricoConfigurazioni();
             this.Close();
         }

@@ -17,6 +17,7 @@ namespace AgendaSync.Tests
         public ConfigTests()
         {
             foreach (var f in Directory.GetFiles(cartella, "GOCA*.xml*")) File.Delete(f);
+            File.Delete(Schermo.Quaderno + "CONFIG/GOCASYNC.PIX");
         }
 
         /// <summary>
@@ -193,6 +194,27 @@ namespace AgendaSync.Tests
             var copia = Schermo.Configurazione().Utenti[1];
             Assert.Equal(new object[] { "Agenda_Regole", altro.Id, 0, 0 }, new object[] { copia.calendario, copia.idcalendario, copia.medico, copia.studio });
             Assert.True(copia.IsidgruppoNull() ? copia.IsNull("gruppo") : copia.idgruppo == gruppo.ResourceName && copia.gruppo == gruppo.Name, "gruppo e id concordano");
+        }
+
+        [Fact]
+        public void Account_AnnullaDopoNuovo_LasciaGliAccountComeErano()
+        {
+            var config = Schermo.Impostazioni();
+            QuadernoTests.Account(config, Email, 1, "Agenda_Annulla");
+            config.Utenti[0].idgruppo = "contactGroups/annulla";
+            config.Utenti[0].gruppo = "Gruppo_Annulla";
+            config.WriteXml(cartella + "GOCASYNC.xml");
+            Configura("M4G3_5YNC", f =>
+            {
+                if (f is Config)
+                {
+                    Schermo.Clic(f, "btnNuovo");
+                    Schermo.Clic(f, "btnSalva");
+                }
+                else if (f is FormUtente) Schermo.Clic(f, "btnChiudi");
+            });
+            var letto = Schermo.Configurazione().Utenti.Single();
+            Assert.Equal(new[] { config.Utenti[0].idcalendario, "contactGroups/annulla" }, new[] { letto.idcalendario, letto.idgruppo });
         }
 
         [Fact]
