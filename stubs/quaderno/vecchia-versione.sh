@@ -1,15 +1,11 @@
 #!/usr/bin/env bash
 # Stand-in for what the old version of the program left in a book: CONFIG/PALM_VE3.PIX (one block
 # of 30 lines per account: active, e-mail, calendar line, ..., phone, initials, ..., doctor + 1,
-# studio, ..., last sync), CONFIG/PALM_CA3.PIX (the calendar names), CONFIG/PALM_PE3.PIX,
-# CONFIG/STARTUP.PIX and the history archive's guida.dbf (made through the driver stand-in). On
-# this OS a drive is a folder: STARTUP.PIX's drive line is <book>/DISCO, so the program's
-# <drive>:\QUADERNO\guida.dbf is the folder "<book>/DISCO:/QUADERNO". The old version had made its
-# calendars in the Google account: they are made in the Google stand-in's store, all but the
-# last one.
+# studio, ..., last sync), CONFIG/PALM_CA3.PIX (the calendar names) and CONFIG/PALM_PE3.PIX. The
+# old version had made its calendars in the Google account: they are made in the Google
+# stand-in's store, all but the last one.
 # Usage: vecchia-versione.sh <book folder> <e-mail>   (environment: AGENDASYNC_GOOGLE_STORE)
 set -eu
-here=$(cd "$(dirname "$0")" && pwd)
 book=$(cd "$1" && pwd)
 email=$2
 cd "$book/CONFIG"
@@ -19,16 +15,6 @@ blocco() { # active, calendar line, doctor + 1, studio
 { blocco S 1 2 1; blocco S 2 3 2; blocco S 3 1 0; } > PALM_VE3.PIX
 printf '%s\r\n' "Agenda Rossi" "Agenda Bianchi" "Agenda Note" > PALM_CA3.PIX
 printf '%s\r\n' "S" > PALM_PE3.PIX
-printf '%s\r\n' "" "" "" "" "" "" "" "" "" "$book/DISCO" '\QUADERNO\' > STARTUP.PIX
-guida="$book/DISCO:/QUADERNO"
-mkdir -p "$guida"
-rm -f "$guida"/guida.*
-[ -f "$here/../vfpodbc/bin/libvfpodbc.so" ] || "$here/../vfpodbc/build.sh"
-printf '%s\n' "CREATE TABLE guida FREE (db_nomi C(10), db_guida C(60))" \
-  "INSERT INTO guida (db_nomi, db_guida) VALUES ('APPUNTA', 'USER\\')" \
-  "INSERT INTO guida (db_nomi, db_guida) VALUES ('PAZIENTI', 'DATI\\')" |
-  ODBCSYSINI="$here/../vfpodbc/bin" ODBCINI="$here/../vfpodbc/bin/odbc.ini" \
-  isql -b -k "Driver={Microsoft Visual FoxPro Driver};SourceType=DBF;Exclusive=NO;SourceDB=$guida" >/dev/null
 # The calendars, in the store's format (one JSON file per account), unless already there.
 python3 - "${AGENDASYNC_GOOGLE_STORE:-${TMPDIR:-/tmp}/agendasync-google}" "$email" <<'EOF'
 import json, os, sys, uuid

@@ -293,7 +293,7 @@ namespace AgendaSync.Tests
             }
             finally
             {
-                foreach (var f in new[] { "PALM_VE3", "PALM_CA3", "PALM_PE3", "STARTUP" }) File.Delete(Schermo.Quaderno + "CONFIG/" + f + ".PIX");
+                foreach (var f in new[] { "PALM_VE3", "PALM_CA3", "PALM_PE3" }) File.Delete(Schermo.Quaderno + "CONFIG/" + f + ".PIX");
             }
             var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
             var letta = Schermo.Configurazione();
