@@ -67,11 +67,12 @@ namespace AgendaSync.Tests
 
         private static void ModificaOnline(string codice, string descrizione)
         {
+            var account = Schermo.Configurazione().Utenti[0];
             // The next sync asks for changes from one second after the time it last recorded.
-            while (DateTime.Now <= Schermo.Configurazione().Utenti[0].ultimosync.AddSeconds(1)) System.Threading.Thread.Sleep(100);
+            while (DateTime.Now <= account.ultimosync.AddSeconds(1)) System.Threading.Thread.Sleep(100);
             var evento = Evento(codice);
             evento.Description = descrizione;
-            GUtils.GetService(Email).Events.Update(evento, Schermo.Configurazione().Utenti[0].idcalendario, evento.Id).Execute();
+            GUtils.GetService(Email).Events.Update(evento, account.idcalendario, evento.Id).Execute();
         }
 
         /// <summary>
