@@ -590,6 +590,9 @@ namespace AgendaSync
                     }
                     else
                     {
+                        // A stopped run keeps the last sync time, as a failed one does, so the
+                        // calendars it never reached still get the changes made before it.
+                        syncError = true;
                         percentuale = 100;
                         bgWorker.ReportProgress(percentuale, "Interruzione forzata - " + DateTime.Now.ToString(dtFormat));
                     }

@@ -160,6 +160,62 @@ namespace AgendaSync.Tests
             Assert.Equal(2, fallito.db_operaqu);
         }
 
+        /// <summary>Presses the window's stop button, once, when the worker logs that it starts on an account's calendar.</summary>
+        private sealed class StopAlPrimoCalendario : log4net.Appender.AppenderSkeleton
+        {
+            internal Form finestra;
+
+            protected override void Append(log4net.Core.LoggingEvent e)
+            {
+                var f = finestra;
+                if (f == null || !e.RenderedMessage.StartsWith("Datetime ultimoUpload")) return;
+                finestra = null;
+                f.Invoke((Action)(() => Schermo.Clic(f, "btnStopSync")));
+            }
+        }
+
+        [Fact]
+        public void FermataPrimaDelSecondoCalendario_LaModificaPassataVieneInviataAlGiroDopo()
+        {
+            const string seconda = "studio.secondo@gmail.com";
+            var config = UnAccount();
+            QuadernoTests.Account(config, seconda, 2, "Agenda_Dott.ssa_Laura_Bianchi");
+            Predisponi(config);
+            NuovoAppuntamento("ZQ1T60001", 1, "Ferri Olga", "nota iniziale");
+            NuovoAppuntamento("ZQ1T60002", 2, "Costa Pietro", "nota iniziale");
+            Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza());
+            // Both are moved to yesterday with a new note, stamped as the book does, after the last sync's second.
+            while (DateTime.Now <= Schermo.Configurazione().Impostazioni[0].ultimosync.AddSeconds(1)) System.Threading.Thread.Sleep(100);
+            Sql("UPDATE APPUNTA SET db_apdata = ?, db_note = ?, db_datatim = ? WHERE db_xxcode = ? OR db_xxcode = ?", DateTime.Today.AddDays(-1), "nota nuova", DateTime.Now, "ZQ1T60001", "ZQ1T60002");
+            // Stop is pressed while the first doctor's calendar runs; the second is not reached.
+            var stop = new StopAlPrimoCalendario();
+            log4net.Config.BasicConfigurator.Configure(stop);
+            string log = null;
+            try
+            {
+                Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
+                {
+                    if (Schermo.ÈMessaggio(f)) { Schermo.Rispondi(f, DialogResult.No); return; }
+                    stop.finestra = f;
+                    Schermo.Clic(f, "btnSync");
+                    while (Schermo.Campo<System.ComponentModel.BackgroundWorker>(f, "bgWorker").IsBusy || !Schermo.Campo<Button>(f, "btnSync").Enabled) Schermo.Attendi(200);
+                    log = Schermo.Campo<TextBox>(f, "txtArea").Text;
+                    f.Close();
+                }, 120);
+            }
+            finally { ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Root.RemoveAppender(stop); }
+            Assert.Contains("Interruzione forzata", log);
+            Assert.Contains("Appuntamento aggiornato online: Ferri Olga", log);
+            Assert.DoesNotContain("Costa Pietro", log);
+            Assert.Contains("Appuntamento aggiornato online: Costa Pietro", QuadernoTests.Sincronizza());
+            var evento = GUtils.GetService(seconda).Events.Get(Schermo.Configurazione().Utenti[1].idcalendario, Legame("ZQ1T60002").db_caid.Trim()).Execute();
+            Assert.Equal(new object[] { DateTime.Today.AddDays(-1), "nota nuova" }, new object[] { evento.Start.DateTime.Value.Date, evento.Description });
+            var dopo = QuadernoTests.Sincronizza();
+            Assert.DoesNotContain("Ferri Olga", dopo);
+            Assert.DoesNotContain("Costa Pietro", dopo);
+            Assert.Single(GUtils.GetService(Email).Events.List(Schermo.Configurazione().Utenti[0].idcalendario).Execute().Items, e => e.Summary.Trim() == "Ferri Olga");
+        }
+
         [Fact]
         public void J5_Reset_AcquisisceINuoviOnlineERicreaIlCalendario()
         {
