@@ -160,16 +160,16 @@ namespace AgendaSync.Tests
             Assert.Equal(2, fallito.db_operaqu);
         }
 
-        /// <summary>Presses the window's stop button, once, when the worker logs that it starts on an account's calendar.</summary>
+        /// <summary>Presses the main window's stop button, once, when the worker logs that it starts on an account's calendar.</summary>
         private sealed class StopAlPrimoCalendario : log4net.Appender.AppenderSkeleton
         {
-            internal Form finestra;
+            private bool premuto;
 
             protected override void Append(log4net.Core.LoggingEvent e)
             {
-                var f = finestra;
-                if (f == null || !e.RenderedMessage.StartsWith("Datetime ultimoUpload")) return;
-                finestra = null;
+                if (premuto || !e.RenderedMessage.StartsWith("Datetime ultimoUpload")) return;
+                premuto = true;
+                var f = Application.OpenForms.OfType<FormSync>().First();
                 f.Invoke((Action)(() => Schermo.Clic(f, "btnStopSync")));
             }
         }
@@ -190,19 +190,8 @@ namespace AgendaSync.Tests
             // Stop is pressed while the first doctor's calendar runs; the second is not reached.
             var stop = new StopAlPrimoCalendario();
             log4net.Config.BasicConfigurator.Configure(stop);
-            string log = null;
-            try
-            {
-                Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
-                {
-                    if (Schermo.ÈMessaggio(f)) { Schermo.Rispondi(f, DialogResult.No); return; }
-                    stop.finestra = f;
-                    Schermo.Clic(f, "btnSync");
-                    while (Schermo.Campo<System.ComponentModel.BackgroundWorker>(f, "bgWorker").IsBusy || !Schermo.Campo<Button>(f, "btnSync").Enabled) Schermo.Attendi(200);
-                    log = Schermo.Campo<TextBox>(f, "txtArea").Text;
-                    f.Close();
-                }, 120);
-            }
+            string log;
+            try { log = QuadernoTests.Sincronizza(); }
             finally { ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Root.RemoveAppender(stop); }
             Assert.Contains("Interruzione forzata", log);
             Assert.Contains("Appuntamento aggiornato online: Ferri Olga", log);
