@@ -60,9 +60,11 @@ namespace AgendaSync.Tests
             return appucale.SingleOrDefault(r => r.db_xxcode.Trim() == codice);
         }
 
-        private static Event Evento(string codice)
+        /// <summary>The appointment's event on the calendar of the given account (the first by default).</summary>
+        private static Event Evento(string codice, int account = 0)
         {
-            return GUtils.GetService(Email).Events.Get(Schermo.Configurazione().Utenti[0].idcalendario, Legame(codice).db_caid.Trim()).Execute();
+            var ute = Schermo.Configurazione().Utenti[account];
+            return GUtils.GetService(ute.email).Events.Get(ute.idcalendario, Legame(codice).db_caid.Trim()).Execute();
         }
 
         private static void ModificaOnline(string codice, string descrizione)
@@ -177,9 +179,8 @@ namespace AgendaSync.Tests
         [Fact]
         public void FermataPrimaDelSecondoCalendario_LaModificaPassataVieneInviataAlGiroDopo()
         {
-            const string seconda = "studio.secondo@gmail.com";
             var config = UnAccount();
-            QuadernoTests.Account(config, seconda, 2, "Agenda_Dott.ssa_Laura_Bianchi");
+            QuadernoTests.Account(config, "studio.secondo@gmail.com", 2, "Agenda_Dott.ssa_Laura_Bianchi");
             Predisponi(config);
             NuovoAppuntamento("ZQ1T60001", 1, "Ferri Olga", "nota iniziale");
             NuovoAppuntamento("ZQ1T60002", 2, "Costa Pietro", "nota iniziale");
@@ -197,7 +198,7 @@ namespace AgendaSync.Tests
             Assert.Contains("Appuntamento aggiornato online: Ferri Olga", log);
             Assert.DoesNotContain("Costa Pietro", log);
             Assert.Contains("Appuntamento aggiornato online: Costa Pietro", QuadernoTests.Sincronizza());
-            var evento = GUtils.GetService(seconda).Events.Get(Schermo.Configurazione().Utenti[1].idcalendario, Legame("ZQ1T60002").db_caid.Trim()).Execute();
+            var evento = Evento("ZQ1T60002", 1);
             Assert.Equal(new object[] { DateTime.Today.AddDays(-1), "nota nuova" }, new object[] { evento.Start.DateTime.Value.Date, evento.Description });
             var dopo = QuadernoTests.Sincronizza();
             Assert.DoesNotContain("Ferri Olga", dopo);
