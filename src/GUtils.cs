@@ -21,6 +21,7 @@ namespace AgendaSync
         {
             UserCredential credential = null;
             CalendarService svc = null;
+            Exception errore = null;
             try
             {
                 var stream = new FileStream(Program.pathCredenziali + "credentials.json", FileMode.Open, FileAccess.Read);
@@ -32,15 +33,19 @@ namespace AgendaSync
                     // Authorization runs on a separate foreground thread so that the wait for the
                     // browser sign-in can be limited to 120 seconds by Join. If the limit is
                     // reached, the thread is aborted and the timeout is reported through the catch
-                    // below.
+                    // below; so is a failed sign-in, taken from the thread once it has ended.
                     var t = new Thread(() =>
                     {
-                        credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
-                            GoogleClientSecrets.Load(stream).Secrets,
-                            Program.Scopes,
-                            gmail,
-                            CancellationToken.None,
-                            new FileDataStore(Program.pathCredenziali + "token.json", true)).Result;
+                        try
+                        {
+                            credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
+                                GoogleClientSecrets.Load(stream).Secrets,
+                                Program.Scopes,
+                                gmail,
+                                CancellationToken.None,
+                                new FileDataStore(Program.pathCredenziali + "token.json", true)).Result;
+                        }
+                        catch (Exception ex) { errore = ex is AggregateException ? ex.InnerException : ex; }
                     }
                     );
                     t.IsBackground = false;
@@ -50,6 +55,7 @@ namespace AgendaSync
                         t.Abort();
                         throw new Exception("Timeout exception..!!!");
                     }
+                    if (errore != null) throw errore;
                 }
 
                 if (credential != null)
@@ -79,6 +85,7 @@ namespace AgendaSync
         {
             UserCredential credential = null;
             PeopleServiceService svc = null;
+            Exception errore = null;
             try
             {
                 var stream = new FileStream(Program.pathCredenziali + "credentials.json", FileMode.Open, FileAccess.Read);
@@ -87,12 +94,16 @@ namespace AgendaSync
                 {
                     var t = new Thread(() =>
                     {
-                        credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
-                            GoogleClientSecrets.Load(stream).Secrets,
-                            Program.ScopesPeople,
-                            gmail,
-                            CancellationToken.None,
-                            new FileDataStore(Program.pathCredenziali + "tokenPeople.json", true)).Result;
+                        try
+                        {
+                            credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
+                                GoogleClientSecrets.Load(stream).Secrets,
+                                Program.ScopesPeople,
+                                gmail,
+                                CancellationToken.None,
+                                new FileDataStore(Program.pathCredenziali + "tokenPeople.json", true)).Result;
+                        }
+                        catch (Exception ex) { errore = ex is AggregateException ? ex.InnerException : ex; }
                     }
                     );
                     t.IsBackground = false;
@@ -102,6 +113,7 @@ namespace AgendaSync
                         t.Abort();
                         throw new Exception("Timeout exception..!!!");
                     }
+                    if (errore != null) throw errore;
                 }
 
                 if (credential != null)
@@ -277,12 +289,14 @@ namespace AgendaSync
         {
             // SourceDB is the folder, built by removing the file name from the full path, and the
             // query then selects the file by its name inside that folder.
-            var con = new OdbcConnection("Driver={Microsoft Visual FoxPro Driver};SourceType=DBF;SourceDB=" + Path.GetFullPath(strFileName).Replace(Path.GetFileName(strFileName), "") + ";Exclusive=No");
-            con.Open();
-            var adapter = new OdbcDataAdapter("SELECT * FROM [" + Path.GetFileName(strFileName) + "]", con);
-            var ds = new DataSet();
-            adapter.Fill(ds);
-            return ds.Tables[0];
+            using (var con = new OdbcConnection("Driver={Microsoft Visual FoxPro Driver};SourceType=DBF;SourceDB=" + Path.GetFullPath(strFileName).Replace(Path.GetFileName(strFileName), "") + ";Exclusive=No"))
+            {
+                con.Open();
+                var adapter = new OdbcDataAdapter("SELECT * FROM [" + Path.GetFileName(strFileName) + "]", con);
+                var ds = new DataSet();
+                adapter.Fill(ds);
+                return ds.Tables[0];
+            }
         }
 
         internal static void CreaArchivio(string percorso, string fileName)
@@ -441,7 +455,7 @@ namespace AgendaSync
                                             // converted to a 0-based index into the lines of
                                             // PALM_CA3.PIX.
                                             calendario--;
-                                            if (listaCalendari.Length > calendario)
+                                            if (calendario >= 0 && listaCalendari.Length > calendario)
                                             {
                                                 rigaUtenti.calendario = listaCalendari[calendario] ?? "";
                                                 // The browser notice is shown only when no row
@@ -734,8 +748,10 @@ namespace AgendaSync
             List<String> parti = new List<String>();
             for (int i = 0, n; i < str.Length; i += n)
             {
-                // A part never ends between the two quotes of a doubled pair: the literal would close there.
+                // A part never ends between the two quotes of a doubled pair: the literal would close there;
+                // nor between the two characters of a line break, which is then written as chr(13)+chr(10).
                 n = Math.Min(chunkSize, str.Length - i);
+                if (i + n < str.Length && str[i + n - 1] == '\r' && str[i + n] == '\n') n--;
                 if ((n - str.Substring(i, n).TrimEnd('\'').Length) % 2 == 1) n--;
                 parti.Add(str.Substring(i, n));
             }
