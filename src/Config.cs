@@ -67,7 +67,8 @@ namespace AgendaSync
         {
             if (utentiDataGridView.SelectedRows.Count > 0)
             {
-                int index = utentiDataGridView.SelectedRows[0].Index;
+                // The copy reads its source by position in Utenti, which a sorted grid does not keep.
+                int index = dataSetConfig.Utenti.Rows.IndexOf(((DataRowView)utentiDataGridView.SelectedRows[0].DataBoundItem).Row);
                 FormUtente f = new FormUtente(dataSetConfig, dataSetConfigQuaderno1, false, false, true, index);
                 f.ShowDialog();
             }
@@ -208,15 +209,18 @@ namespace AgendaSync
 
         private void utentiDataGridView_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // RowIndex is -1 for a header double-click. The grid row index is used as the position
-            // in Utenti.
+            // RowIndex is -1 for a header double-click. The account is the row the grid shows there,
+            // which a sort or a deletion puts at another position in Utenti.
             if (e.RowIndex >= 0)
                 if (utentiDataGridView.Rows[e.RowIndex] != null)
                     if (utentiDataGridView.Rows[e.RowIndex].Selected)
+                    {
+                        var riga = (UtentiRow)((DataRowView)utentiDataGridView.Rows[e.RowIndex].DataBoundItem).Row;
                         if (isViewCalendar)
-                            dataSetConfig.Utenti[e.RowIndex].attivo = !dataSetConfig.Utenti[e.RowIndex].attivo;
+                            riga.attivo = !riga.attivo;
                         else
-                            dataSetConfig.Utenti[e.RowIndex].esporta = !dataSetConfig.Utenti[e.RowIndex].IsesportaNull() ? !dataSetConfig.Utenti[e.RowIndex].esporta : true;
+                            riga.esporta = !riga.IsesportaNull() ? !riga.esporta : true;
+                    }
         }
 
         private void btnAutoCompila_Click(object sender, EventArgs e)
@@ -266,10 +270,10 @@ namespace AgendaSync
                                 dataSetConfig.Utenti.AddUtentiRow(utente);
 
                                 // The doctor colour is stored as decimal "R,G,B"; for example
-                                // "255,128,0" becomes "#FF8000". Any other number of parts keeps
-                                // the default colour, and a non-numeric part throws and stops the
-                                // loop.
-                                rgb = r.db_agmecolorargb.Split(',');
+                                // "255,128,0" becomes "#FF8000". Any other number of parts, or no
+                                // colour at all, keeps the default colour, and a non-numeric part
+                                // throws and stops the loop.
+                                rgb = (r.db_agmecolorargb ?? "").Split(',');
                                 if (rgb.Length == 3)
                                 {
                                     var calList = service.CalendarList.Get(calendarInsert.Id).Execute();

@@ -65,7 +65,9 @@ namespace AgendaSync
             {
                 this.rgb = e.Value.ToString().Split(',');
                 // Colore holds "R,G,B" as three integers from 0 to 255, e.g. "255,128,0" gives
-                // orange; fewer parts or non-numbers make Parse throw.
+                // orange; a doctor with no colour (null or empty) keeps the default look, and
+                // non-numbers make Parse throw.
+                if (this.rgb.Length != 3) return;
                 e.CellStyle.BackColor = Color.FromArgb(Int32.Parse(this.rgb[0]), Int32.Parse(this.rgb[1]), Int32.Parse(this.rgb[2]));
                 e.CellStyle.SelectionForeColor = Color.Transparent;
                 // Transparent text hides the numbers, so only the colour shows.

@@ -206,7 +206,7 @@ namespace AgendaSync
         {
             if (!string.IsNullOrEmpty(txtGmail.Text))
             {
-                FormNuovoCalendario f = new FormNuovoCalendario(txtGmail.Text, dataSetConfigQuaderno1);
+                using (FormNuovoCalendario f = new FormNuovoCalendario(txtGmail.Text, dataSetConfigQuaderno1))
                 // DialogResult.Yes means a calendar was created. Its id is put on the row so the
                 // combo selects it.
                 if(f.ShowDialog()==DialogResult.Yes)
@@ -335,6 +335,8 @@ namespace AgendaSync
                         {
                             MessageBox.Show(calendarDelete, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
+                        // The deleted calendar leaves the local list too, so it cannot be saved on the account.
+                        calendariBindingSource.RemoveCurrent();
                     }
                     // ResetBindings redraws from the local Calendari table and does not read the
                     // list again.
@@ -370,7 +372,7 @@ namespace AgendaSync
         {
             if (!string.IsNullOrEmpty(txtGmail.Text))
             {
-                FormNuovoGruppo f = new FormNuovoGruppo(txtGmail.Text, dataSetConfigQuaderno1);
+                using (FormNuovoGruppo f = new FormNuovoGruppo(txtGmail.Text, dataSetConfigQuaderno1))
                 if (f.ShowDialog() == DialogResult.Yes)
                 {
                     bindingSourceGruppi.ResetBindings(false);
@@ -399,6 +401,7 @@ namespace AgendaSync
                         // states.
                         deleteGroup.DeleteContacts = true;
                         deleteGroup.Execute();
+                        bindingSourceGruppi.RemoveCurrent();
                     }
                     bindingSourceGruppi.ResetBindings(false);
                 }
@@ -429,8 +432,8 @@ namespace AgendaSync
         private void btnChiudi_Click(object sender, EventArgs e)
         {
             // Reloading from the file discards every unsaved change, including a row added by
-            // NuovoUtente or DuplicaUtente. If the file does not exist, the dataset is left
-            // untouched.
+            // NuovoUtente or DuplicaUtente. If the file does not exist, only that added row is
+            // dropped.
             // Under Mono the bound combos would write their values, missing from their lists, into
             // the row that becomes current while reloading: binding is suspended first.
             utentiBindingSource.SuspendBinding();
@@ -455,6 +458,7 @@ namespace AgendaSync
                 }
                 Cursor.Current = Cursors.Default;
             }
+            else if (nuovo || duplica) dataSetConfig.Utenti.Rows.Remove(utente);
         }
     }
 }
