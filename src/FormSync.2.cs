@@ -159,6 +159,8 @@ namespace AgendaSync
                 {
                     MessageBox.Show("Errore lettura file di configurazione! " + exc.Message, Program.msgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
+                    // An unreadable file is not copied over the backups, which may still recover it.
+                    return;
                 }
 
 

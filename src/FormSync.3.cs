@@ -239,7 +239,7 @@ namespace AgendaSync
                                     //AGGIORNO QUADERNO
                                     ModificaAppuntaDaQuaderno(uteRow, app);
 
-                                    ControlloQuota(index, dtUtcNow);
+                                    ControlloQuota(ref index, ref dtUtcNow);
                                     getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                     getRequest.TimeZone = Program.timeZone;
                                     e = getRequest.Execute();
@@ -254,7 +254,7 @@ namespace AgendaSync
                                         Shared = privateExtendedProperty
                                     };
 
-                                    ControlloQuota(index, dtUtcNow);
+                                    ControlloQuota(ref index, ref dtUtcNow);
                                     updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                     e = updateReq.Execute();
                                     AggiornoAppucaleModificheOnline(uteRow, appucale, e, "modificato su calendar");
@@ -576,7 +576,7 @@ namespace AgendaSync
                                         {
                                             for (int i = 1; i < noteArray.Length; i++)
                                             {
-                                                qry.Append(" UPDATE Appunta SET  ");
+                                                qry.Append(" UPDATE appucale SET  ");
                                                 qry.Append(" db_note = db_note + '" + noteArray[i] + "' ");
                                                 qry.Append(" WHERE db_xxcode = ? ; ");
                                             }
@@ -831,7 +831,7 @@ namespace AgendaSync
 
                                         ModificaAppuntaDaQuaderno(uteRow, rowAppunta2);
 
-                                        ControlloQuota(index, dtUtcNow);
+                                        ControlloQuota(ref index, ref dtUtcNow);
                                         getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                         getRequest.TimeZone = Program.timeZone;
                                         e = getRequest.Execute();
@@ -839,7 +839,7 @@ namespace AgendaSync
                                         e.Sequence = Convert.ToInt32(appucale.db_caseque) + 1;
                                         e.ExtendedProperties.Shared["pixel"] = uteRow.medico.ToString();
 
-                                        ControlloQuota(index, dtUtcNow);
+                                        ControlloQuota(ref index, ref dtUtcNow);
                                         updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                         e = updateReq.Execute();
 
@@ -958,7 +958,7 @@ operazione calendario
                                     };
                                 }
 
-                                ControlloQuota(index, dtUtcNow);
+                                ControlloQuota(ref index, ref dtUtcNow);
                                 e = service.Events.Insert(e, uteRow.idcalendario).Execute();
 
                                 apInseritiOn++;
@@ -1026,7 +1026,7 @@ operazione calendario
                             {
                                 try
                                 {
-                                    ControlloQuota(index, dtUtcNow);
+                                    ControlloQuota(ref index, ref dtUtcNow);
                                     getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                     getRequest.TimeZone = Program.timeZone;
                                     e = getRequest.Execute();
@@ -1065,7 +1065,7 @@ operazione calendario
                                         };
                                     }
 
-                                    ControlloQuota(index, dtUtcNow);
+                                    ControlloQuota(ref index, ref dtUtcNow);
                                     updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                     e = updateReq.Execute();
 
@@ -1142,7 +1142,7 @@ operazione calendario
                         {
                             try
                             {
-                                ControlloQuota(index, dtUtcNow);
+                                ControlloQuota(ref index, ref dtUtcNow);
                                 getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                 getRequest.TimeZone = Program.timeZone;
                                 e = getRequest.Execute();
@@ -1221,10 +1221,10 @@ operazione calendario
                         {
                             try
                             {
-                                ControlloQuota(index, dtUtcNow);
+                                ControlloQuota(ref index, ref dtUtcNow);
                                 e = service.Events.Move(appucale.db_caidcal.Trim(), appucale.db_caid.Trim(), uteRow.idcalendario).Execute();
 
-                                ControlloQuota(index, dtUtcNow);
+                                ControlloQuota(ref index, ref dtUtcNow);
                                 e = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim()).Execute();
 
                                 e.ExtendedProperties.Shared["pixel"] = appucale.db_apmedic.ToString();
@@ -1264,7 +1264,7 @@ operazione calendario
                                     };
                                 }
 
-                                ControlloQuota(index, dtUtcNow);
+                                ControlloQuota(ref index, ref dtUtcNow);
                                 updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                 e = updateReq.Execute();
 

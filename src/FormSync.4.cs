@@ -142,7 +142,7 @@ namespace AgendaSync
                 bgWorker.CancelAsync();
         }
 
-        private void ControlloQuota(int richiesteAlSecondo, DateTime inizioBlocco)
+        private void ControlloQuota(ref int richiesteAlSecondo, ref DateTime inizioBlocco)
         {
             // controllo la quota utenze di max 10 richieste al secondo
             richiesteAlSecondo++;
@@ -155,7 +155,7 @@ namespace AgendaSync
             }
         }
 
-        private void ControlloQuotaPeople(int richiesteAlSecondo, DateTime inizioBlocco, Boolean write)
+        private void ControlloQuotaPeople(ref int richiesteAlSecondo, ref DateTime inizioBlocco, Boolean write)
         {
             // controllo la quota utenze di max 5 richieste (scrittura) e 10 (lettura) caos sonito google a secondo
             richiesteAlSecondo++;
@@ -207,8 +207,8 @@ namespace AgendaSync
                 this.WindowState = FormWindowState.Normal;
                 this.BringToFront();
             }
-            //form is shown and user double clicks the notification icon	
-            else if (FormWindowState.Maximized == this.WindowState)
+            //form is shown (normal or maximized) and user double clicks the notification icon	
+            else
             {
                 //hide this form and remove it from the taskbar	
                 this.ShowInTaskbar = false;
@@ -287,7 +287,8 @@ namespace AgendaSync
             txtArea.AppendText("*****************************************");
             txtArea.AppendText(Environment.NewLine);
             AbilitaTasti(true);
-            if (Program.isManuale && (errIns + errMod + errCanc) > 0)
+            // A group that could not be read or reached counts as an error too.
+            if (Program.isManuale && ((errIns + errMod + errCanc) > 0 || syncError))
                 MessageBox.Show("Sono stati rilevati degli errori durante la procedura di esportazione, si prega di provare ad eseguire nuovamente la procedura!" + Environment.NewLine +
                     "Inserimento: " + errIns + Environment.NewLine +
                     "Modifica: " + errMod + Environment.NewLine +
@@ -306,6 +307,7 @@ namespace AgendaSync
                 Int32 nCalendario = 1;
                 inizioSincro = DateTime.Now;
                 percentuale = 1;
+                syncError = false;
                 percPerCal = 100 / gruppiContatti;
 
                 bgWorkerContatti.ReportProgress(percentuale, "Avvio esportazione - " + DateTime.Now.ToString(dtFormat));
@@ -368,6 +370,7 @@ namespace AgendaSync
             }
             catch (Exception E)
             {
+                syncError = true;
                 Program.logger.Error("Errore durante la procedura di esportazione: " + E.Message);
             }
         }

@@ -123,7 +123,7 @@ namespace AgendaSync
                         body.Biographies.Add(bio);
                         // Each call to the People API is preceded by a quota check that is given
                         // the same start time and counter.
-                        ControlloQuotaPeople(elementiControllati, inizioControllo, true);
+                        ControlloQuotaPeople(ref elementiControllati, ref inizioControllo, true);
                         body = peopleService.People.CreateContact(body).Execute();
                         // The resource name returned by the server is kept so the new contact can
                         // be added to the group later. A contact whose creation throws is never
@@ -211,7 +211,7 @@ namespace AgendaSync
                         Biography bio = new Biography();
                         bio.Value = pr.db_note.Trim();
                         body.Biographies.Add(bio);
-                        ControlloQuotaPeople(elementiControllati, inizioControllo, true);
+                        ControlloQuotaPeople(ref elementiControllati, ref inizioControllo, true);
                         body = peopleService.People.CreateContact(body).Execute();
                         inseriti.Add(body.ResourceName);
                         apInseritiOn++;
@@ -295,7 +295,7 @@ namespace AgendaSync
                         Biography bio = new Biography();
                         bio.Value = pr.db_note.Trim();
                         body.Biographies.Add(bio);
-                        ControlloQuotaPeople(elementiControllati, inizioControllo, true);
+                        ControlloQuotaPeople(ref elementiControllati, ref inizioControllo, true);
                         body = peopleService.People.CreateContact(body).Execute();
                         inseriti.Add(body.ResourceName);
                         apInseritiOn++;
@@ -317,7 +317,7 @@ namespace AgendaSync
                 ModifyContactGroupMembersRequest membri = new ModifyContactGroupMembersRequest();
                 membri.ResourceNamesToAdd = inseriti;
                 ContactGroupsResource.MembersResource.ModifyRequest modifica = peopleService.ContactGroups.Members.Modify(membri, ur.idgruppo);
-                ControlloQuotaPeople(elementiControllati, inizioControllo, true);
+                ControlloQuotaPeople(ref elementiControllati, ref inizioControllo, true);
                 modifica.Execute();
             }
         }
@@ -351,7 +351,7 @@ namespace AgendaSync
                 // Members beyond this count are not returned, so their people are never marked and
                 // would be created again as duplicates.
                 getreq.MaxMembers = 10000;
-                ControlloQuotaPeople(elementiControllati, inizioControllo, false);
+                ControlloQuotaPeople(ref elementiControllati, ref inizioControllo, false);
                 ContactGroup gr = getreq.Execute();
                 int k = 0;
                 if (gr.MemberResourceNames != null)
@@ -368,7 +368,7 @@ namespace AgendaSync
                         // nothing else: the "QE" tag decides which table to search and the name
                         // picks the row.
                         getrequest.PersonFields = "names,userDefined";
-                        ControlloQuotaPeople(elementiControllati, inizioControllo, false);
+                        ControlloQuotaPeople(ref elementiControllati, ref inizioControllo, false);
                         GetPeopleResponse rp = getrequest.Execute();
                         foreach (var pr in rp.Responses)
                         {
@@ -396,26 +396,26 @@ namespace AgendaSync
                                     }
                                     if (!string.IsNullOrEmpty(tipoContatto))
                                     {
-                                        // Names is read without a null check. A tagged contact
-                                        // with no name throws here and is skipped silently by the
-                                        // catch below.
-                                        var nomeCompleto = pr.Person.Names.FirstOrDefault().FamilyName + " " +
-                                                           pr.Person.Names.FirstOrDefault().GivenName;
+                                        // Patients and suppliers carry their record code and are
+                                        // matched by it, so a renamed or nameless one is still
+                                        // found; address book entries only by name.
+                                        var codice = pr.Person.UserDefined.Where(x => x.Key == "QEDBCODE").Select(x => x.Value.Trim()).FirstOrDefault();
+                                        var nome = pr.Person.Names == null ? null : pr.Person.Names.FirstOrDefault();
+                                        var nomeCompleto = nome == null ? "" : nome.FamilyName + " " + nome.GivenName;
                                         switch (tipoContatto)
                                         {
                                             case "PAZIENTE":
-                                                // The match compares the stored name with the Google
-                                                // family name, a space and the given name, trimmed
-                                                // and upper-cased, so it only succeeds when the
-                                                // local name splits back into that order. If no row
-                                                // matches, FirstOrDefault returns null and the
-                                                // assignment throws, which the empty catch below
-                                                // swallows, so that person stays unmarked and is
-                                                // exported again.
-                                                this.dataSetDati1.pazienti.Where(x => x.db_panome.Trim().ToUpper() == nomeCompleto.Trim().ToUpper()).FirstOrDefault().controllo = "S";
+                                                // Without a code, the match compares the stored name
+                                                // with the Google family name, a space and the given
+                                                // name, trimmed and upper-cased, so it only succeeds
+                                                // when the local name splits back into that order. If
+                                                // no row matches (the person left the book),
+                                                // FirstOrDefault returns null and the assignment
+                                                // throws, which the empty catch below swallows.
+                                                this.dataSetDati1.pazienti.Where(x => codice != null ? x.db_code.Trim() == codice : x.db_panome.Trim().ToUpper() == nomeCompleto.Trim().ToUpper()).FirstOrDefault().controllo = "S";
                                                 break;
                                             case "FORNITORE":
-                                                this.dataSetDati1.fornitor.Where(x => x.db_fonome.Trim().ToUpper() == nomeCompleto.Trim().ToUpper()).FirstOrDefault().controllo = "S";
+                                                this.dataSetDati1.fornitor.Where(x => codice != null ? x.db_code.Trim() == codice : x.db_fonome.Trim().ToUpper() == nomeCompleto.Trim().ToUpper()).FirstOrDefault().controllo = "S";
                                                 break;
                                             case "RUBRICA":
                                                 this.dataSetUser1.rubrica.Where(x => x.db_runome.Trim().ToUpper() == nomeCompleto.Trim().ToUpper()).FirstOrDefault().controllo = "S";

@@ -62,6 +62,9 @@ namespace AgendaSync {
 							errore = true;
 							pageToken = null;
 							bgWorker.ReportProgress(percentuale++, "Errore API google: " + exEvn.Message);
+							// After the third failure the calendar's sync stops with the error, so the
+							// events not read are not taken as done.
+							if (t == 3) throw;
 							Thread.Sleep(5000 * t);
 						}
 					};
@@ -127,8 +130,9 @@ namespace AgendaSync {
 											}
 
 										} else {
-											if (eventItem.Start.DateTime.HasValue && (eventItem.Start.DateTime.Value.Date >= now.Date)
-													|| (eventItem.Start.Date != null && DateTime.Parse(eventItem.Start.Date).Date >= now.Date)) {
+											// A cancelled event may come with no start at all.
+											if (eventItem.Start != null && (eventItem.Start.DateTime.HasValue && (eventItem.Start.DateTime.Value.Date >= now.Date)
+													|| (eventItem.Start.Date != null && DateTime.Parse(eventItem.Start.Date).Date >= now.Date))) {
 												if (pixelEvento.Trim() != "-1") {
 													ModificaAppuntaDaCalendar(uteRow, eventItem, appuCale, true, pixelEvento);
 												}
@@ -338,7 +342,8 @@ namespace AgendaSync {
 						if (noteArray.Length > 1) {
 							for (i = 1; i < noteArray.Length; i++) {
 								odbcCmd.Parameters.Add("@p" + (3 + 2 * i), OdbcType.Char).Value = eventItem.Id ?? "";
-								odbcCmd.Parameters.Add("@p" + (4 + 2 * i), OdbcType.Char).Value = uteRow.idcalendario;
+								// The same calendar id as the row was inserted with.
+								odbcCmd.Parameters.Add("@p" + (4 + 2 * i), OdbcType.Char).Value = odbcCmd.Parameters["@p4"].Value;
 							}
 						}
 

@@ -34,8 +34,8 @@ namespace AgendaSync
             {
                 Google.Apis.Calendar.v3.Data.Event eventCalendar;
                 DateTime DataEConsole = DateTime.Now;
-                // HotCont stays 0 here and DataEConsole is fixed at entry; both are only passed to
-                // ControlloQuota before every API call.
+                // HotCont and DataEConsole start here and are kept up to date by ControlloQuota,
+                // which is called before every API call.
                 int HotCont = 0;
                 DataSetUser.appucaleRow Staap = null;
 
@@ -59,7 +59,7 @@ namespace AgendaSync
                     {
                         try
                         {
-                            ControlloQuota(HotCont, DataEConsole);
+                            ControlloQuota(ref HotCont, ref DataEConsole);
 
                             // The event lives in the calendar of the old doctor's account, which
                             // may be on another e-mail than the last calendar synced.
@@ -99,25 +99,14 @@ namespace AgendaSync
                                 bgWorker.ReportProgress(percentuale++, string.Format("Appuntamento cancellato online: {0} ({1})", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")));
                             }
 
-                            // FirstOrDefault().calendario throws if no user has this doctor; at
-                            // that point the event is already cancelled online, so the failure
-                            // branch still marks the row KO.
+                            // The calendar is left empty in the log if no user has this doctor
+                            // any more; the event is already cancelled online.
                             if (Staap.db_apmedic == 0)
-                                dataSetLog1.LogSincro.AddLogSincroRow("Note giornaliere", dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault().calendario, "Cancellazione", "Google", "Note giornaliere", Staap.db_apdata.ToString("dd/MM/yyyy"), "", "", Staap.db_casumma != Staap.db_note);
+                                dataSetLog1.LogSincro.AddLogSincroRow("Note giornaliere", dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault()?.calendario, "Cancellazione", "Google", "Note giornaliere", Staap.db_apdata.ToString("dd/MM/yyyy"), "", "", Staap.db_casumma != Staap.db_note);
                             else
-                                dataSetLog1.LogSincro.AddLogSincroRow(dataSetConfigQuaderno1.AGENDAMEDICI.Where(x => x.db_code == Staap.db_apmedic).First().db_agmedesc, dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault().calendario
+                                dataSetLog1.LogSincro.AddLogSincroRow(dataSetConfigQuaderno1.AGENDAMEDICI.Where(x => x.db_code == Staap.db_apmedic).First().db_agmedesc, dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault()?.calendario
                                     , "Cancellazione", "Google", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")
                                     , Staap.db_aporein.ToString("00.00").Replace(",", ":"), Staap.db_aporeou.ToString("00.00").Replace(",", ":"), Staap.db_casumma != Staap.db_note);
-
-                            if (Staap.db_apmedic == 0)
-                            {
-                                bgWorker.ReportProgress(percentuale++, string.Format("Nota cancellata online: {0} ", Staap.db_apdata));
-                            }
-                            else
-                            {
-                                bgWorker.ReportProgress(percentuale++, string.Format("Appuntamento cancellato online: {0} ({1})", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")));
-                            }
-
 
                             #region Elimino Staap
                             // The link row is deleted only after the online update succeeds, so a

@@ -191,6 +191,9 @@ namespace AgendaSync
             bgWorkerContatti.ProgressChanged += BgWorkerContatti_ProgressChanged;
 
             CaricaConfigurazioni();
+            // A configuration that cannot be read or written closes the form: nothing more is
+            // loaded or started.
+            if (IsDisposed) return;
             RefreshContatori();
 
             // Starting the counter at cicliLeggiCalendar makes the first cycle behave as if the
@@ -216,6 +219,7 @@ namespace AgendaSync
             }
 
             CaricaConfigQuaderno();
+            if (IsDisposed) return;
 
             // Auto-start runs only in automatic mode and only when no sync is already running. The
             // timer is started before the first sync so that cycles keep going after it.
@@ -330,9 +334,10 @@ namespace AgendaSync
                             if (dataSetConfigQuaderno1.AGENDAMEDICI.Rows.Count > i)
                             {
                                 tempNum = 1;
-                                // Only the first two characters are parsed; a failed parse or a
-                                // zero both end up as 1, so every doctor has at least one studio.
-                                int.TryParse(line.Substring(0, 2), out tempNum);
+                                // Only the first two characters (or a shorter line) are parsed; a
+                                // failed parse or a zero both end up as 1, so every doctor has at
+                                // least one studio.
+                                int.TryParse(line.Length > 2 ? line.Substring(0, 2) : line, out tempNum);
                                 if (tempNum == 0) { tempNum = 1; }
                                 dataSetConfigQuaderno1.AGENDAMEDICI[i].db_agmestcod = tempNum;
                             }
