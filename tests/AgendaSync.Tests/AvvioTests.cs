@@ -84,6 +84,27 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
+        public void J3_ConfigurazioneIlleggibile_AvvisaEChiudeSenzaSincronizzareNéCopiarla()
+        {
+            var config = Schermo.Impostazioni();
+            config.Impostazioni[0].autostart = true;
+            var copia = Schermo.Quaderno + "CONFIG/GOCASYNC.PIX";
+            config.WriteXml(copia);
+            var buona = File.ReadAllText(copia);
+            // Cut short, as by a crash while it was written: the settings are there, the accounts break off.
+            File.WriteAllText(cartella + "GOCASYNC.xml", buona.Substring(0, buona.IndexOf("</Impostazioni>") + 15) + "\r\n  <Utenti>\r\n    <email>");
+            var messaggi = new System.Collections.Generic.List<string>();
+            Schermo.Avvia(new[] { "A4G3_5YNC" }, f =>
+            {
+                if (Schermo.ÈMessaggio(f)) messaggi.Add(Schermo.Testo(f));
+                Schermo.Chiudi(f);
+            });
+            Assert.Contains(messaggi, m => m.Contains("Errore lettura file di configurazione"));
+            Assert.DoesNotContain(messaggi, m => m.Contains("non ci sono calendari attivi"));
+            Assert.Equal(buona, File.ReadAllText(copia));
+        }
+
+        [Fact]
         public void J3_Automatico_PartonoConteggioEVistaRidottaComeImpostato()
         {
             var config = Schermo.Impostazioni();

@@ -49,7 +49,7 @@ namespace AgendaSync.Tests
             iniziale.Impostazioni[0].ridotto = true;
             iniziale.WriteXml(cartella + "GOCASYNC.xml");
             string percorso = Schermo.Quaderno + "CONFIG" + Path.DirectorySeparatorChar;
-            bool attivoInvertito = false, esportaInvertito = false;
+            bool attivoInvertito = false, esportaInvertito = false, ordinato = false;
             Configura("A4G3_5YNC", f =>
             {
                 if (!(f is Config)) return;
@@ -67,9 +67,20 @@ namespace AgendaSync.Tests
                 Assert.True(griglia.Columns["colEsporta"].Visible && !griglia.Columns["colMedico"].Visible);
                 doppioClic.Invoke(griglia, new object[] { evento });
                 esportaInvertito = config.Utenti[0].esporta;
+                // Sorted by doctor, highest first: the account double-clicked is the one shown on the row.
+                var secondo = config.Utenti.NewUtentiRow();
+                secondo.medico = 2;
+                secondo.esporta = false;
+                config.Utenti.AddUtentiRow(secondo);
+                config.Utenti[0].medico = 1;
+                griglia.Sort(griglia.Columns["colMedico"], System.ComponentModel.ListSortDirection.Descending);
+                griglia.Rows[0].Selected = true;
+                doppioClic.Invoke(griglia, new object[] { evento });
+                ordinato = secondo.esporta && config.Utenti[0].esporta;
                 Schermo.Clic(f, "btnChiudi");
             });
             Assert.True(attivoInvertito && esportaInvertito, "il doppio clic inverte attivo, poi esporta");
+            Assert.True(ordinato, "con la griglia ordinata il doppio clic inverte l'account della riga");
             Assert.Empty(Schermo.Configurazione().Utenti);
 
             Configura("A4G3_5YNC", f =>
@@ -197,6 +208,28 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
+        public void Account_EmailSenzaAccesso_ErroreMostratoSenzaChiudereIlProgramma()
+        {
+            // An e-mail never signed in: no browser can take the sign-in here, so authorization fails.
+            bool apertaDopo = false;
+            var messaggi = Configura("M4G3_5YNC", f =>
+            {
+                if (f is Config) { Schermo.Clic(f, "btnNuovo"); Schermo.Clic(f, "btnChiudi"); }
+                else if (f is FormUtente)
+                {
+                    Schermo.Campo<TextBox>(f, "txtGmail").Text = "mai.entrato@gmail.com";
+                    Schermo.Clic(f, "btnAggiornaCal");
+                    Schermo.Clic(f, "btnAggiornaGruppi");
+                    apertaDopo = f.Visible;
+                    Schermo.Clic(f, "btnChiudi");
+                }
+            });
+            Assert.True(apertaDopo, "la finestra dell'account resta aperta");
+            Assert.Contains(messaggi, m => m.Contains("Errore di accesso al servizio Google Calendar"));
+            Assert.Contains(messaggi, m => m.Contains("Errore di accesso al servizio Google People API"));
+        }
+
+        [Fact]
         public void Account_AnnullaDopoNuovo_LasciaGliAccountComeErano()
         {
             var config = Schermo.Impostazioni();
@@ -221,7 +254,16 @@ namespace AgendaSync.Tests
         public void J10_AutoCompilazione_UnCalendarioColoratoEUnAccountPerMedico()
         {
             int accountSenzaEmail = -1, email = 0;
-            string calendarioMostrato = null, medicoMostrato = null;
+            string calendarioMostrato = null, medicoMostrato = null, coloriMostrati = null;
+            // The book's third doctor has no colour line, and the studio counts are one digit each.
+            var colori = Schermo.Quaderno + "CONFIG/COLORI.PIX";
+            var numeri = Schermo.Quaderno + "CONFIG/AGMEDNUM.PIX";
+            var coloriPrima = File.ReadAllText(colori);
+            var numeriPrima = File.ReadAllText(numeri);
+            File.WriteAllText(colori, "255,128,0\r\n0,128,255\r\n");
+            File.WriteAllText(numeri, "1\r\n2\r\n1\r\n");
+            try
+            {
             Configura("M4G3_5YNC", f =>
             {
                 if (f is Config)
@@ -243,7 +285,8 @@ namespace AgendaSync.Tests
                 else if (f is FormSelezioneMedici)
                 {
                     var medici = Schermo.Campo<DataSetConfigQuaderno>(f, "dataSetConfigQuaderno").AGENDAMEDICI;
-                    medici[1].selezione = medici[2].selezione = true;
+                    medici[1].selezione = medici[2].selezione = medici[3].selezione = true;
+                    coloriMostrati = string.Join("|", Schermo.Campo<DataGridView>(f, "aGENDAMEDICIDataGridView").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Colore"].FormattedValue));
                     Schermo.Clic(f, "btnSalva");
                 }
                 else if (f is FormUtente)
@@ -253,12 +296,20 @@ namespace AgendaSync.Tests
                     Schermo.Clic(f, "btnChiudi");
                 }
             });
+            }
+            finally
+            {
+                File.WriteAllText(colori, coloriPrima);
+                File.WriteAllText(numeri, numeriPrima);
+            }
             Assert.Equal(0, accountSenzaEmail);
+            Assert.Equal("167,155,142|255,128,0|0,128,255|", coloriMostrati);
             var utenti = Schermo.Configurazione().Utenti;
-            Assert.Equal(new[] { "Agenda_Dott._Mario_Rossi/1/1", "Agenda_Dott.ssa_Laura_Bianchi/2/2" }, utenti.Select(u => u.calendario + "/" + u.medico + "/" + u.studio));
+            Assert.Equal(new[] { "Agenda_Dott._Mario_Rossi/1/1", "Agenda_Dott.ssa_Laura_Bianchi/2/2", "Agenda_Dott._Paolo_Verdi/3/1" }, utenti.Select(u => u.calendario + "/" + u.medico + "/" + u.studio));
             var calendari = GUtils.GetService(Email).CalendarList.List().Execute().Items;
             Assert.Equal("#FF8000", calendari.Single(c => c.Id == utenti[0].idcalendario).BackgroundColor);
             Assert.Equal("#0080FF", calendari.Single(c => c.Id == utenti[1].idcalendario).BackgroundColor);
+            Assert.Null(calendari.Single(c => c.Id == utenti[2].idcalendario).BackgroundColor);
             Assert.Equal("Agenda_Dott._Mario_Rossi", calendarioMostrato);
             Assert.Equal("Dott. Mario Rossi", medicoMostrato);
         }

@@ -55,7 +55,11 @@ namespace AgendaSync.Tests
         public void J6_Contatti_OgniPersonaUnaVoltaEAlSecondoGiroNessunaAggiunta()
         {
             var gruppo = ConfigEsportazione("Contatti_J6", true);
-            Assert.DoesNotContain("Errore", Esporta());
+            var log = Esporta();
+            Assert.DoesNotContain("Errore", log);
+            // Google's quota: a pause after every three writes, so eight take three seconds at least.
+            Func<string, DateTime> ora = voce => DateTime.ParseExact(log.Split('\n').First(r => r.StartsWith(voce)).Trim().Substring(voce.Length + 3), "dd/MM/yyyy HH:mm:ss", null);
+            Assert.True((ora("Fine esportazione") - ora("Avvio esportazione")).TotalSeconds >= 3, "la quota di Google è rispettata");
             var pazienti = new DataSetDati.pazientiDataTable();
             var fornitori = new DataSetDati.fornitorDataTable();
             var rubrica = new DataSetUser.rubricaDataTable();
@@ -77,6 +81,14 @@ namespace AgendaSync.Tests
 
             Assert.DoesNotContain("Errore", Esporta());
             Assert.Equal(membri.Count, Membri(gruppo).Count);
+
+            // The group was deleted online: the export fails and says so.
+            var config = Schermo.Configurazione();
+            config.Utenti[0].idgruppo = "contactGroups/cancellato";
+            config.WriteXml(cartella + "GOCASYNC.xml");
+            Assert.Contains("Errore gruppo contatti", Esporta());
+            Assert.Contains(QuadernoTests.Messaggi, m => m.Contains("Sono stati rilevati degli errori durante la procedura di esportazione"));
+            Assert.DoesNotContain(QuadernoTests.Messaggi, m => m.Contains("completata correttamente"));
         }
 
         [Fact]
@@ -87,6 +99,8 @@ namespace AgendaSync.Tests
             try
             {
                 Esporta();
+                // Renamed in the book after its export: still the same person, found by its code.
+                SincroTests.SqlSu(Schermo.Quaderno + "DATI", "UPDATE PAZIENTI SET db_panome = ? WHERE db_code = ?", "Di Stefano Anna Maria Rita", "P0099");
                 Esporta();
             }
             finally

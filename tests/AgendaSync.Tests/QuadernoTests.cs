@@ -40,6 +40,9 @@ namespace AgendaSync.Tests
             return nuovo.Id;
         }
 
+        /// <summary>The texts of the message boxes of the last Sincronizza.</summary>
+        internal static readonly System.Collections.Generic.List<string> Messaggi = new System.Collections.Generic.List<string>();
+
         /// <summary>
         /// Starts the program in manual mode, presses Sincronizza (or Contatti, with its worker)
         /// and returns the log once the work has ended; then, if given, hands the window on.
@@ -47,9 +50,10 @@ namespace AgendaSync.Tests
         internal static string Sincronizza(string pulsante = "btnSync", string lavoro = "bgWorker", Action<Form> poi = null)
         {
             string log = null;
+            Messaggi.Clear();
             Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
             {
-                if (Schermo.ÈMessaggio(f)) { Schermo.Rispondi(f, DialogResult.No); return; }
+                if (Schermo.ÈMessaggio(f)) { Messaggi.Add(Schermo.Testo(f)); Schermo.Rispondi(f, DialogResult.No); return; }
                 if (!(f is FormSync)) { if (poi != null) poi(f); return; }
                 Schermo.Clic(f, pulsante);
                 var worker = Schermo.Campo<System.ComponentModel.BackgroundWorker>(f, lavoro);

@@ -162,6 +162,20 @@ namespace AgendaSync.Tests
             Assert.Equal(2, fallito.db_operaqu);
         }
 
+        [Fact]
+        public void UndiciNuoviAppuntamenti_DopoDieciChiamateLaQuotaDiGoogleFaAttendere()
+        {
+            Predisponi(UnAccount());
+            var codici = Enumerable.Range(0, 11).Select(i => "ZQ1T8" + i.ToString("0000")).ToList();
+            foreach (var c in codici) NuovoAppuntamento(c, 1, "Quota " + c, "");
+            try { Assert.DoesNotContain("Errore", QuadernoTests.Sincronizza()); }
+            finally { foreach (var c in codici) Sql("DELETE FROM APPUNTA WHERE db_xxcode = ?", c); }
+            var creati = GUtils.GetService(Email).Events.List(Schermo.Configurazione().Utenti[0].idcalendario).Execute().Items
+                .Where(e => e.Summary.StartsWith("Quota")).Select(e => e.Created.Value).OrderBy(t => t).ToList();
+            Assert.Equal(11, creati.Count);
+            Assert.Contains(creati.Skip(1).Zip(creati, (dopo, prima) => (dopo - prima).TotalSeconds), pausa => pausa >= 1.4);
+        }
+
         /// <summary>Presses the main window's stop button, once, when the worker logs that it starts on an account's calendar.</summary>
         private sealed class StopAlPrimoCalendario : log4net.Appender.AppenderSkeleton
         {
@@ -221,7 +235,13 @@ namespace AgendaSync.Tests
             colore.ColorRgbFormat = true;
             colore.Execute();
             var inizio = DateTime.Today.AddDays(5).AddHours(12);
-            google.Events.Insert(new Event { Summary = "Solo Online", Start = new EventDateTime { DateTime = inizio }, End = new EventDateTime { DateTime = inizio.AddMinutes(30) } }, vecchio).Execute();
+            var lunga = string.Join(" ", Enumerable.Range(1, 60).Select(i => "invito" + i));
+            var invito = google.Events.Insert(new Event { Summary = "Solo Online", Description = lunga, Start = new EventDateTime { DateTime = inizio }, End = new EventDateTime { DateTime = inizio.AddMinutes(30) } }, vecchio).Execute();
+            // An invitation: its organizer is someone else, not the calendar (set in the stand-in's store).
+            var archivio = Path.Combine(Environment.GetEnvironmentVariable("AGENDASYNC_GOOGLE_STORE"), Email + ".json");
+            var dati = Newtonsoft.Json.Linq.JObject.Load(new Newtonsoft.Json.JsonTextReader(new StringReader(File.ReadAllText(archivio))) { DateParseHandling = Newtonsoft.Json.DateParseHandling.None });
+            dati["Events"][vecchio].First(e => (string)e["Id"] == invito.Id)["Organizer"]["Email"] = "collega@example.it";
+            File.WriteAllText(archivio, dati.ToString());
             Schermo.Avvia(new[] { "M4G3_5YNC" }, f =>
             {
                 if (Schermo.ÈMessaggio(f)) { Schermo.Rispondi(f, DialogResult.Yes); return; }
@@ -234,7 +254,7 @@ namespace AgendaSync.Tests
             var nuovaVoce = google.CalendarList.Get(nuovo).Execute();
             Assert.Equal(new[] { "7", "#FF8000", "#ffffff" }, new[] { nuovaVoce.ColorId, nuovaVoce.BackgroundColor, nuovaVoce.ForegroundColor });
             Assert.Contains(google.Acl.List(nuovo).Execute().Items, r => r.Role == "reader");
-            Assert.Contains(Tabella("APPUNTA").Select(), r => ((string)r["db_apdescr"]).Trim() == "Solo Online");
+            Assert.Contains(Tabella("APPUNTA").Select(), r => ((string)r["db_apdescr"]).Trim() == "Solo Online" && (string)r["db_note"] == lunga);
             Assert.DoesNotContain(Tabella("appucale").Select(), r => Convert.ToInt32(r["db_apmedic"]) == 1);
         }
 
