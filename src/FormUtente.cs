@@ -94,8 +94,9 @@ namespace AgendaSync
             utente.esppazienti = !dataSetConfig.Utenti[indice].IsesppazientiNull() && dataSetConfig.Utenti[indice].esppazienti;
             utente.esprubrica = !dataSetConfig.Utenti[indice].IsesprubricaNull() && dataSetConfig.Utenti[indice].esprubrica;
             dataSetConfig.Utenti.AddUtentiRow(utente);
-            // The new row is appended at the end, so MoveLast selects it for the bound controls.
-            utentiBindingSource.MoveLast();
+            // The new row is selected for the bound controls wherever the grid's sort puts it (not
+            // always last).
+            utentiBindingSource.Position = utentiBindingSource.List.Cast<DataRowView>().ToList().FindIndex(v => v.Row == utente);
         }
 
         private void NuovoUtente()
@@ -112,7 +113,7 @@ namespace AgendaSync
             utente.esppazienti = false;
             utente.esprubrica = false;
             dataSetConfig.Utenti.AddUtentiRow(utente);
-            utentiBindingSource.MoveLast();
+            utentiBindingSource.Position = utentiBindingSource.List.Cast<DataRowView>().ToList().FindIndex(v => v.Row == utente);
         }
 
         private void btnSalva_Click(object sender, EventArgs e)

@@ -50,8 +50,10 @@ namespace AgendaSync.Tests
             iniziale.WriteXml(cartella + "GOCASYNC.xml");
             string percorso = Schermo.Quaderno + "CONFIG" + Path.DirectorySeparatorChar;
             bool attivoInvertito = false, esportaInvertito = false, ordinato = false;
+            string copiaMostrata = null;
             Configura("A4G3_5YNC", f =>
             {
+                if (f is FormUtente) { copiaMostrata = Schermo.Campo<TextBox>(f, "txtGmail").Text; Schermo.Clic(f, "btnChiudi"); }
                 if (!(f is Config)) return;
                 var griglia = Schermo.Campo<DataGridView>(f, "utentiDataGridView");
                 var config = Schermo.Campo<DataSetConfig>(f, "dataSetConfig");
@@ -69,18 +71,23 @@ namespace AgendaSync.Tests
                 esportaInvertito = config.Utenti[0].esporta;
                 // Sorted by doctor, highest first: the account double-clicked is the one shown on the row.
                 var secondo = config.Utenti.NewUtentiRow();
-                secondo.medico = 2;
-                secondo.esporta = false;
+                secondo.medico = secondo.studio = 2;
+                secondo.email = Email;
+                secondo.attivo = secondo.esporta = false;
                 config.Utenti.AddUtentiRow(secondo);
                 config.Utenti[0].medico = 1;
                 griglia.Sort(griglia.Columns["colMedico"], System.ComponentModel.ListSortDirection.Descending);
                 griglia.Rows[0].Selected = true;
                 doppioClic.Invoke(griglia, new object[] { evento });
                 ordinato = secondo.esporta && config.Utenti[0].esporta;
+                // Duplica copies that account too, and the account window shows the copy.
+                secondo.esporta = false;
+                Schermo.Clic(f, "btnDuplica");
                 Schermo.Clic(f, "btnChiudi");
             });
             Assert.True(attivoInvertito && esportaInvertito, "il doppio clic inverte attivo, poi esporta");
             Assert.True(ordinato, "con la griglia ordinata il doppio clic inverte l'account della riga");
+            Assert.Equal(Email, copiaMostrata);
             Assert.Empty(Schermo.Configurazione().Utenti);
 
             Configura("A4G3_5YNC", f =>
