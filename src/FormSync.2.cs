@@ -386,8 +386,10 @@ namespace AgendaSync
 
             if (!resettaTutto)
             {
-                // Error totals are shown only in manual mode; after a reset no summary is given.
-                if (Program.isManuale && errIns + errMod + errCanc > 0)
+                // Error totals are shown only in manual mode; after a reset no summary is given. A
+                // calendar that could not be reached or read is an error too; a run stopped by the
+                // user is not.
+                if (Program.isManuale && (errIns + errMod + errCanc > 0 || syncError && !bgWorker.CancellationPending))
                 {
 
                     MessageBox.Show("Sono stati rilevati degli errori durante la sincronizzazione, si prega di provare ad eseguire nuovamente la procedura!" + Environment.NewLine +

@@ -163,6 +163,18 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
+        public void AccountSenzaAccesso_LaSincronizzazioneNonSiDiceRiuscita()
+        {
+            var config = UnAccount();
+            config.Utenti[0].email = "mai.entrato@gmail.com";
+            Schermo.ScriviConfigurazione(config);
+            if (!File.Exists(user + "/appucale.dbf")) GUtils.CreaArchivio(user, "appucale");
+            Assert.Contains("Accesso al calendario fallito", QuadernoTests.Sincronizza());
+            Assert.Contains(QuadernoTests.Messaggi, m => m.Contains("Sono stati rilevati degli errori durante la sincronizzazione"));
+            Assert.DoesNotContain(QuadernoTests.Messaggi, m => m.Contains("completata correttamente"));
+        }
+
+        [Fact]
         public void UndiciNuoviAppuntamenti_DopoDieciChiamateLaQuotaDiGoogleFaAttendere()
         {
             Predisponi(UnAccount());
