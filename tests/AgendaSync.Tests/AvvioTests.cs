@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AgendaSync.Tests
 {
-    /// <summary>J1, J2, J3 and J12: the program's start, its configuration files and its main window.</summary>
+    /// <summary>The program's start, its configuration files and its main window.</summary>
     [Collection("Programma")]
     public class AvvioTests
     {
@@ -19,7 +19,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J1_SenzaParametro_MostraLaVersioneEEsce()
+        public void SenzaParametro_MostraLaVersioneEEsce()
         {
             string messaggio = null;
             Schermo.Avvia(new string[0], f =>
@@ -33,7 +33,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J2_ParametroSconosciuto_AvvisaENonApreLaFinestra()
+        public void ParametroSconosciuto_AvvisaENonApreLaFinestra()
         {
             string messaggio = null;
             Schermo.Avvia(new[] { "X" }, f =>
@@ -47,7 +47,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J3_Manuale_CreaLeConfigurazioniLeggeIMediciEFaIBackupAlRiavvio()
+        public void Manuale_CreaLeConfigurazioniLeggeIMediciEFaIBackupAlRiavvio()
         {
             int medici = 0, studi = 0;
             var aperte = new System.Collections.Generic.List<string>();
@@ -84,7 +84,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J3_ConfigurazioneIlleggibile_AvvisaEChiudeSenzaSincronizzareNéCopiarla()
+        public void ConfigurazioneIlleggibile_AvvisaEChiudeSenzaSincronizzareNéCopiarla()
         {
             var config = Schermo.Impostazioni();
             config.Impostazioni[0].autostart = true;
@@ -105,7 +105,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J3_Automatico_PartonoConteggioEVistaRidottaComeImpostato()
+        public void Automatico_PartonoConteggioEVistaRidottaComeImpostato()
         {
             var config = Schermo.Impostazioni();
             config.Impostazioni[0].ridotto = true;
@@ -130,7 +130,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J12_AvvioAutomaticoMinimizzato_CaricaUnaVoltaEParteNelVassoio()
+        public void AvvioAutomaticoMinimizzato_CaricaUnaVoltaEParteNelVassoio()
         {
             var config = Schermo.Impostazioni();
             config.Impostazioni[0].minimizza = config.Impostazioni[0].autostart = true;
@@ -157,7 +157,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J12_RiduciEspandiMinimizzaEMenuDelVassoio()
+        public void RiduciEspandiMinimizzaEMenuDelVassoio()
         {
             bool nascostaMinimizzando = false, mostrata = false;
             int altezza = 0, ridotta = 0, pannello = 0, espansa = 0;

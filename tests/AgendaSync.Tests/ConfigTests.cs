@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AgendaSync.Tests
 {
-    /// <summary>J8, J9 and J10: the configuration window, the account window and auto-compile.</summary>
+    /// <summary>The configuration window, the account window and auto-compile.</summary>
     [Collection("Programma")]
     public class ConfigTests
     {
@@ -43,7 +43,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J8_Impostazioni_SalvaScriveIFileAnnullaLiScarta()
+        public void Impostazioni_SalvaScriveIFileAnnullaLiScarta()
         {
             var iniziale = Schermo.Impostazioni();
             iniziale.Impostazioni[0].ridotto = true;
@@ -108,7 +108,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J9_Account_NuovoConCalendarioEGruppoCreati_ModificaElimina()
+        public void Account_NuovoConCalendarioEGruppoCreati_ModificaElimina()
         {
             int passo = 0, medici = 0, studi = 0, calendariLetti = 0;
             string scelto = null;
@@ -258,7 +258,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J10_AutoCompilazione_UnCalendarioColoratoEUnAccountPerMedico()
+        public void AutoCompilazione_UnCalendarioColoratoEUnAccountPerMedico()
         {
             int accountSenzaEmail = -1, email = 0;
             string calendarioMostrato = null, medicoMostrato = null, coloriMostrati = null;
@@ -322,7 +322,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J11_RecuperoVecchiaVersione_AlPrimoAvvioEDalPulsante()
+        public void RecuperoVecchiaVersione_AlPrimoAvvioEDalPulsante()
         {
             // The book stand-in lays out the old version's files and calendars.
             var repo = Path.GetFullPath(Path.Combine(Schermo.Quaderno, "..", ".."));

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace AgendaSync.Tests
 {
-    /// <summary>J6: the export of the book's contacts into each exporting account's contact group.</summary>
+    /// <summary>The export of the book's contacts into each exporting account's contact group.</summary>
     [Collection("Programma")]
     public class ContattiTests
     {
@@ -52,9 +52,9 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J6_Contatti_OgniPersonaUnaVoltaEAlSecondoGiroNessunaAggiunta()
+        public void Contatti_OgniPersonaUnaVoltaEAlSecondoGiroNessunaAggiunta()
         {
-            var gruppo = ConfigEsportazione("Contatti_J6", true);
+            var gruppo = ConfigEsportazione("Contatti_Esportati", true);
             var log = Esporta();
             Assert.DoesNotContain("Errore", log);
             // Google's quota: a pause after every three writes, so eight take three seconds at least.

@@ -105,7 +105,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J4_SincronizzazioneManuale_LibroVersoGoogleConNotaLungaEGoogleVersoLibro()
+        public void SincronizzazioneManuale_LibroVersoGoogleConNotaLungaEGoogleVersoLibro()
         {
             var idCalendario = ConfigConUnAccount();
             foreach (var f in Directory.GetFiles(Schermo.Quaderno + "USER", "appucale.*")) File.Delete(f);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace AgendaSync.Tests
 {
-    /// <summary>J4 and J5: the two-way sync and the reset, through the buttons, the driver and the Google stand-in.</summary>
+    /// <summary>The two-way sync and the reset, through the buttons, the driver and the Google stand-in.</summary>
     [Collection("Programma")]
     public class SincroTests
     {
@@ -233,7 +233,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J5_Reset_AcquisisceINuoviOnlineERicreaIlCalendario()
+        public void Reset_AcquisisceINuoviOnlineERicreaIlCalendario()
         {
             Predisponi(UnAccount(), "ZQ1T50001", "Bruno Carla");
             var vecchio = Schermo.Configurazione().Utenti[0].idcalendario;
@@ -271,7 +271,7 @@ namespace AgendaSync.Tests
         }
 
         [Fact]
-        public void J7_Stampa_ElencaLeRigheDellUltimaSincronizzazione()
+        public void Stampa_ElencaLeRigheDellUltimaSincronizzazione()
         {
             Predisponi(UnAccount());
             NuovoAppuntamento("ZQ1T70001", 1, "Moretti Ada", "");
