@@ -16,8 +16,8 @@ namespace AgendaSync
         {
             DataSetUser.appuntaRow app = null;
             Event e;
-            DateTime dtUtcNow = DateTime.Now;
-            int index = 0;
+            DateTime inizioBlocco = DateTime.Now;
+            int richiesteAlSecondo = 0;
 
             dataSetUser1.appucale.Clear();
 
@@ -239,22 +239,22 @@ namespace AgendaSync
                                     //AGGIORNO QUADERNO
                                     ModificaAppuntaDaQuaderno(uteRow, app);
 
-                                    ControlloQuota(ref index, ref dtUtcNow);
+                                    ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                     getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                     getRequest.TimeZone = Program.timeZone;
                                     e = getRequest.Execute();
                                     e.Status = "confirmed";
                                     e.Sequence = Convert.ToInt32(appucale.db_caseque) + 1;
 
-                                    Dictionary<string, string> privateExtendedProperty = new Dictionary<string, string>();
-                                    privateExtendedProperty.Add("pixel", uteRow.medico.ToString());
-                                    privateExtendedProperty.Add("xxcode", appucale.db_xxcode);
+                                    Dictionary<string, string> sharedExtendedProperty = new Dictionary<string, string>();
+                                    sharedExtendedProperty.Add("pixel", uteRow.medico.ToString());
+                                    sharedExtendedProperty.Add("xxcode", appucale.db_xxcode);
                                     e.ExtendedProperties = new Event.ExtendedPropertiesData
                                     {
-                                        Shared = privateExtendedProperty
+                                        Shared = sharedExtendedProperty
                                     };
 
-                                    ControlloQuota(ref index, ref dtUtcNow);
+                                    ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                     updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                     e = updateReq.Execute();
                                     AggiornoAppucaleModificheOnline(uteRow, appucale, e, "modificato su calendar");
@@ -347,7 +347,7 @@ namespace AgendaSync
                                         if (app.db_apdescr.Trim() != appucale.db_cadescr.Trim())
                                         {
                                             if (appucale.db_cadescr.Trim() != iniziali) note = GUtils.SanificaPerDbf("Nome inserito su internet: " + appucale.db_cadescr.Trim() + "\r\n" + noteTmp);
-                                            else note =GUtils. SanificaPerDbf(noteTmp);
+                                            else note = GUtils.SanificaPerDbf(noteTmp);
                                         }
                                         else
                                         {
@@ -665,7 +665,7 @@ namespace AgendaSync
                                     if (app != null)
                                     {
                                         paziente = dataSetDati1.pazienti.Where(x => x.db_code.Equals(app.db_appacod, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
-                                        DataSetUser.appuntaRow rowAppunta2;
+                                        DataSetUser.appuntaRow appAggiornato;
 
                                         if (paziente != null)
                                         {
@@ -786,52 +786,52 @@ namespace AgendaSync
 
                                         DataSetUserTableAdapters.appuntaTableAdapter appuntaTableAdapter = new DataSetUserTableAdapters.appuntaTableAdapter();
                                         appuntaTableAdapter.Connection = odbcConnectionUser;
-                                        rowAppunta2 = appuntaTableAdapter.GetDataByXXCode(appucale.db_xxcode).FirstOrDefault();
+                                        appAggiornato = appuntaTableAdapter.GetDataByXXCode(appucale.db_xxcode).FirstOrDefault();
 
 
                                         try
                                         {
-                                            if (rowAppunta2.db_aporein < 0)
+                                            if (appAggiornato.db_aporein < 0)
                                             {
-                                                rowAppunta2.db_aporein = 0;
+                                                appAggiornato.db_aporein = 0;
                                             }
-                                            timeIn = new TimeSpan(Convert.ToInt16(rowAppunta2.db_aporein.ToString("00.00").Substring(0, 2)), Convert.ToInt16(rowAppunta2.db_aporein.ToString("00.00").Substring(3, 2)), 0);
+                                            timeIn = new TimeSpan(Convert.ToInt16(appAggiornato.db_aporein.ToString("00.00").Substring(0, 2)), Convert.ToInt16(appAggiornato.db_aporein.ToString("00.00").Substring(3, 2)), 0);
                                         }
                                         catch (Exception eu) /* eccezione di ambito generale */
                                         {
                                             Program.logger.Error("Errore conversione decimal db_aporein in datetime " +
-                                                                 eu.Message + " : " + rowAppunta2.db_aporein);
+                                                                 eu.Message + " : " + appAggiornato.db_aporein);
                                             bgWorker.ReportProgress(percentuale,
-                                                "Errore conversione valore in orario: " + rowAppunta2.db_aporein);
+                                                "Errore conversione valore in orario: " + appAggiornato.db_aporein);
                                             timeIn = new TimeSpan(0, 0, 0);
                                         }
 
                                         try
                                         {
 
-                                            if (rowAppunta2.db_aporeou < 0)
+                                            if (appAggiornato.db_aporeou < 0)
                                             {
-                                                rowAppunta2.db_aporeou = 0;
+                                                appAggiornato.db_aporeou = 0;
                                             }
-                                            timeOut = new TimeSpan(Convert.ToInt16(rowAppunta2.db_aporeou.ToString("00.00").Substring(0, 2)), Convert.ToInt16(rowAppunta2.db_aporeou.ToString("00.00").Substring(3, 2)), 0);
+                                            timeOut = new TimeSpan(Convert.ToInt16(appAggiornato.db_aporeou.ToString("00.00").Substring(0, 2)), Convert.ToInt16(appAggiornato.db_aporeou.ToString("00.00").Substring(3, 2)), 0);
                                         }
                                         catch (Exception eu) /* eccezione di ambito generale */
                                         {
                                             Program.logger.Error("Errore conversione decimal db_aporeou in datetime " +
-                                                                 eu.Message + " : " + rowAppunta2.db_aporeou);
+                                                                 eu.Message + " : " + appAggiornato.db_aporeou);
                                             bgWorker.ReportProgress(percentuale,
-                                                "Errore conversione valore in orario: " + rowAppunta2.db_aporeou);
+                                                "Errore conversione valore in orario: " + appAggiornato.db_aporeou);
                                             timeOut = new TimeSpan(0, 0, 0);
                                         }
 
-                                        rowAppunta2.db_apdata = new DateTime(rowAppunta2.db_apdata.Year, rowAppunta2.db_apdata.Month, rowAppunta2.db_apdata.Day,
+                                        appAggiornato.db_apdata = new DateTime(appAggiornato.db_apdata.Year, appAggiornato.db_apdata.Month, appAggiornato.db_apdata.Day,
                                             timeIn.Hours, timeIn.Minutes, 0);
-                                        rowAppunta2.db_apdataou = new DateTime(rowAppunta2.db_apdata.Year, rowAppunta2.db_apdata.Month, rowAppunta2.db_apdata.Day,
+                                        appAggiornato.db_apdataou = new DateTime(appAggiornato.db_apdata.Year, appAggiornato.db_apdata.Month, appAggiornato.db_apdata.Day,
                                             timeOut.Hours, timeOut.Minutes, 0);
 
-                                        ModificaAppuntaDaQuaderno(uteRow, rowAppunta2);
+                                        ModificaAppuntaDaQuaderno(uteRow, appAggiornato);
 
-                                        ControlloQuota(ref index, ref dtUtcNow);
+                                        ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                         getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                         getRequest.TimeZone = Program.timeZone;
                                         e = getRequest.Execute();
@@ -839,7 +839,7 @@ namespace AgendaSync
                                         e.Sequence = Convert.ToInt32(appucale.db_caseque) + 1;
                                         e.ExtendedProperties.Shared["pixel"] = uteRow.medico.ToString();
 
-                                        ControlloQuota(ref index, ref dtUtcNow);
+                                        ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                         updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                         e = updateReq.Execute();
 
@@ -912,12 +912,12 @@ operazione calendario
                         {
                             try
                             {
-                                var privateExtendedProperty = new Dictionary<string, string>();
-                                privateExtendedProperty.Add("pixel", appucale.db_apmedic.ToString());
-                                privateExtendedProperty.Add("xxcode", appucale.db_xxcode);
+                                var sharedExtendedProperty = new Dictionary<string, string>();
+                                sharedExtendedProperty.Add("pixel", appucale.db_apmedic.ToString());
+                                sharedExtendedProperty.Add("xxcode", appucale.db_xxcode);
                                 var extendedProperty = new Event.ExtendedPropertiesData
                                 {
-                                    Shared = privateExtendedProperty
+                                    Shared = sharedExtendedProperty
                                 };
 
                                 e = new Event()
@@ -947,18 +947,18 @@ operazione calendario
                                         DateTime = new DateTime(appucale.db_apdata.Year, appucale.db_apdata.Month, appucale.db_apdata.Day,
                                             Convert.ToInt16(appucale.db_aporein.ToString("00.00").Substring(0, 2)),
                                             Convert.ToInt16(appucale.db_aporein.ToString("00.00").Substring(3, 2)), 0),
-                                        TimeZone = "Europe/Rome"
+                                        TimeZone = Program.timeZone
                                     };
                                     e.End = new EventDateTime()
                                     {
                                         DateTime = new DateTime(appucale.db_apdata.Year, appucale.db_apdata.Month, appucale.db_apdata.Day,
                                             Convert.ToInt16(appucale.db_aporeou.ToString("00.00").Substring(0, 2)),
                                             Convert.ToInt16(appucale.db_aporeou.ToString("00.00").Substring(3, 2)), 0),
-                                        TimeZone = "Europe/Rome"
+                                        TimeZone = Program.timeZone
                                     };
                                 }
 
-                                ControlloQuota(ref index, ref dtUtcNow);
+                                ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                 e = service.Events.Insert(e, uteRow.idcalendario).Execute();
 
                                 apInseritiOn++;
@@ -1026,7 +1026,7 @@ operazione calendario
                             {
                                 try
                                 {
-                                    ControlloQuota(ref index, ref dtUtcNow);
+                                    ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                     getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                     getRequest.TimeZone = Program.timeZone;
                                     e = getRequest.Execute();
@@ -1054,18 +1054,18 @@ operazione calendario
                                             DateTime = new DateTime(appucale.db_apdata.Year, appucale.db_apdata.Month, appucale.db_apdata.Day,
                                                 Convert.ToInt16(appucale.db_aporein.ToString("00.00").Substring(0, 2)),
                                                 Convert.ToInt16(appucale.db_aporein.ToString("00.00").Substring(3, 2)), 0),
-                                            TimeZone = "Europe/Rome"
+                                            TimeZone = Program.timeZone
                                         };
                                         e.End = new EventDateTime()
                                         {
                                             DateTime = new DateTime(appucale.db_apdata.Year, appucale.db_apdata.Month, appucale.db_apdata.Day,
                                                 Convert.ToInt16(appucale.db_aporeou.ToString("00.00").Substring(0, 2)),
                                                 Convert.ToInt16(appucale.db_aporeou.ToString("00.00").Substring(3, 2)), 0),
-                                            TimeZone = "Europe/Rome"
+                                            TimeZone = Program.timeZone
                                         };
                                     }
 
-                                    ControlloQuota(ref index, ref dtUtcNow);
+                                    ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                     updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                     e = updateReq.Execute();
 
@@ -1142,7 +1142,7 @@ operazione calendario
                         {
                             try
                             {
-                                ControlloQuota(ref index, ref dtUtcNow);
+                                ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                 getRequest = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim());
                                 getRequest.TimeZone = Program.timeZone;
                                 e = getRequest.Execute();
@@ -1221,10 +1221,10 @@ operazione calendario
                         {
                             try
                             {
-                                ControlloQuota(ref index, ref dtUtcNow);
+                                ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                 e = service.Events.Move(appucale.db_caidcal.Trim(), appucale.db_caid.Trim(), uteRow.idcalendario).Execute();
 
-                                ControlloQuota(ref index, ref dtUtcNow);
+                                ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                 e = service.Events.Get(uteRow.idcalendario, appucale.db_caid.Trim()).Execute();
 
                                 e.ExtendedProperties.Shared["pixel"] = appucale.db_apmedic.ToString();
@@ -1253,18 +1253,18 @@ operazione calendario
                                         DateTime = new DateTime(appucale.db_apdata.Year, appucale.db_apdata.Month, appucale.db_apdata.Day,
                                             Convert.ToInt16(appucale.db_aporein.ToString("00.00").Substring(0, 2)),
                                             Convert.ToInt16(appucale.db_aporein.ToString("00.00").Substring(3, 2)), 0),
-                                        TimeZone = "Europe/Rome"
+                                        TimeZone = Program.timeZone
                                     };
                                     e.End = new EventDateTime()
                                     {
                                         DateTime = new DateTime(appucale.db_apdata.Year, appucale.db_apdata.Month, appucale.db_apdata.Day,
                                             Convert.ToInt16(appucale.db_aporeou.ToString("00.00").Substring(0, 2)),
                                             Convert.ToInt16(appucale.db_aporeou.ToString("00.00").Substring(3, 2)), 0),
-                                        TimeZone = "Europe/Rome"
+                                        TimeZone = Program.timeZone
                                     };
                                 }
 
-                                ControlloQuota(ref index, ref dtUtcNow);
+                                ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
                                 updateReq = service.Events.Update(e, uteRow.idcalendario, appucale.db_caid.Trim());
                                 e = updateReq.Execute();
 

@@ -149,7 +149,7 @@ namespace AgendaSync
             if (richiesteAlSecondo > 9)
             {
                 if ((DateTime.Now - inizioBlocco).TotalMilliseconds < 1000)
-                    Thread.Sleep(1500);
+                    Thread.Sleep(Program.opPerSecQuota);
                 richiesteAlSecondo = 0;
                 inizioBlocco = DateTime.Now;
             }
@@ -164,7 +164,7 @@ namespace AgendaSync
                 if (richiesteAlSecondo > 2)
                 {
                     if ((DateTime.Now - inizioBlocco).TotalMilliseconds < 2000)
-                        Thread.Sleep(1500);
+                        Thread.Sleep(Program.opPerSecQuota);
                     richiesteAlSecondo = 0;
                     inizioBlocco = DateTime.Now;
                 }
@@ -174,7 +174,7 @@ namespace AgendaSync
                 if (richiesteAlSecondo > 4)
                 {
                     if ((DateTime.Now - inizioBlocco).TotalMilliseconds < 4000)
-                        Thread.Sleep(1500);
+                        Thread.Sleep(Program.opPerSecQuota);
                     richiesteAlSecondo = 0;
                     inizioBlocco = DateTime.Now;
                 }
@@ -304,7 +304,7 @@ namespace AgendaSync
         {
             try
             {
-                Int32 nCalendario = 1;
+                Int32 nGruppo = 1;
                 inizioSincro = DateTime.Now;
                 percentuale = 1;
                 syncError = false;
@@ -342,20 +342,20 @@ namespace AgendaSync
                                 this.EsportaContatti(uteRow);
 
                                 // fine gruppo
-                                bgWorkerContatti.ReportProgress(percPerCal * nCalendario, String.Format("Completata esportazione gruppo: {0} ", uteRow.gruppo) + DateTime.Now.ToString(dtFormat));
+                                bgWorkerContatti.ReportProgress(percPerCal * nGruppo, String.Format("Completata esportazione gruppo: {0} ", uteRow.gruppo) + DateTime.Now.ToString(dtFormat));
                             }
                             else
                             {
                                 syncError = true;
-                                bgWorkerContatti.ReportProgress(percPerCal * nCalendario, "Accesso al gruppo contatti fallito!!! - " + DateTime.Now.ToString(dtFormat));
+                                bgWorkerContatti.ReportProgress(percPerCal * nGruppo, "Accesso al gruppo contatti fallito!!! - " + DateTime.Now.ToString(dtFormat));
                             }
                         }
                         catch (Exception ex)
                         {
                             syncError = true;
-                            bgWorkerContatti.ReportProgress(percPerCal * nCalendario, String.Format("Errore gruppo contatti {0}: {1} - ", uteRow.gruppo, ex.Message) + DateTime.Now.ToString(dtFormat));
+                            bgWorkerContatti.ReportProgress(percPerCal * nGruppo, String.Format("Errore gruppo contatti {0}: {1} - ", uteRow.gruppo, ex.Message) + DateTime.Now.ToString(dtFormat));
                         }
-                        nCalendario++;
+                        nGruppo++;
                     }
                     // fine procedura
                     percentuale = 100;
@@ -368,10 +368,10 @@ namespace AgendaSync
                     bgWorkerContatti.ReportProgress(percentuale, "Esportazione fallita - " + DateTime.Now.ToString(dtFormat));
                 }
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
                 syncError = true;
-                Program.logger.Error("Errore durante la procedura di esportazione: " + E.Message);
+                Program.logger.Error("Errore durante la procedura di esportazione: " + ex.Message);
             }
         }
 

@@ -126,7 +126,7 @@ namespace AgendaSync {
 												}
 											} else if (appuCale.db_operaqu != 4) {
 												//se già legato al quaderno appunta si sposta appointment, non evento su google
-												ModificaStrana(uteRow, eventItem, appuCale);
+												SpostaAppuntaDaCalendar(uteRow, eventItem, appuCale);
 											}
 
 										} else {
@@ -165,7 +165,7 @@ namespace AgendaSync {
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		private void ModificaStrana(DataSetConfig.UtentiRow uteRow, Event eventItem, DataSetUser.appucaleRow appucale) {
+		private void SpostaAppuntaDaCalendar(DataSetConfig.UtentiRow uteRow, Event eventItem, DataSetUser.appucaleRow appucale) {
 
 			using (odbcConnectionUser = new OdbcConnection(GUtils.GetConnectionString(percorsoQuaderno + "USER", true, true, false))) {
 
@@ -483,7 +483,7 @@ namespace AgendaSync {
 						} else if (appuCale != null && appu.db_datatim != appuCale.db_datatam) {
 							//Se appunta data tmod diversa da appucale data tmod
 
-							if ((decimal)appu.db_apmedic == appuCale.db_apmedic) {
+							if (appu.db_apmedic == appuCale.db_apmedic) {
 								// stesso medico
 								ModificaAppuntaDaQuaderno(uteRow, appu, false, false);
 							} else {
@@ -493,7 +493,7 @@ namespace AgendaSync {
 					} else {
 						if (appuCale != null && appu.db_datatim != appuCale.db_datatam) {
 
-							if ((decimal)appu.db_apmedic == appuCale.db_apmedic) {
+							if (appu.db_apmedic == appuCale.db_apmedic) {
 								// stesso medico
 								ModificaAppuntaDaQuaderno(uteRow, appu, false, false);
 							} else {

@@ -45,7 +45,7 @@ namespace AgendaSync
                     if (uteRow.telefono)
                     {
                         note = GUtils.SanificaPerDbf(appu.db_note);
-                        paziente = dataSetDati1.pazienti.Where((DataSetDati.pazientiRow x) => x.db_code.Equals(appu.db_appacod, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
+                        paziente = dataSetDati1.pazienti.Where(x => x.db_code.Equals(appu.db_appacod, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
                         if (paziente != null)
                         {
                             telefono = GUtils.TrovaTelefono(paziente);
@@ -66,8 +66,8 @@ namespace AgendaSync
                     qry.Append(" ? , ");
                     qry.Append(appu.db_apdata.ToString("HH,mm").Replace(',', '.') + " , ");
                     qry.Append(appu.db_apdataou.ToString("HH,mm").Replace(',', '.') + " , ");
-                    qry.Append(Convert.ToDecimal(appu.db_apmedic) + " , ");
-                    qry.Append(Convert.ToDecimal(appu.db_apstudi) + " , ");
+                    qry.Append(appu.db_apmedic + " , ");
+                    qry.Append(appu.db_apstudi + " , ");
 
                     if (uteRow.iniziali)
                     {
@@ -160,7 +160,7 @@ namespace AgendaSync
                     if (uteRow.telefono)
                     {
                         note = GUtils.SanificaPerDbf(appu.db_note);
-                        paziente = dataSetDati1.pazienti.Where((DataSetDati.pazientiRow x) => x.db_code.Equals(appu.db_appacod, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
+                        paziente = dataSetDati1.pazienti.Where(x => x.db_code.Equals(appu.db_appacod, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
                         if (paziente != null)
                         {
                             telefono = GUtils.TrovaTelefono(paziente);
@@ -179,8 +179,8 @@ namespace AgendaSync
                     qry.Append(" db_apdata = ? , ");
                     qry.Append(" db_aporein = " + appu.db_apdata.ToString("HH,mm").Replace(',', '.') + " , ");
                     qry.Append(" db_aporeou = " + appu.db_apdataou.ToString("HH,mm").Replace(',', '.') + " , ");
-                    qry.Append(" db_apmedic = " + Convert.ToDecimal(appu.db_apmedic) + " , ");
-                    qry.Append(" db_apstudi = " + Convert.ToDecimal(appu.db_apstudi) + " , ");
+                    qry.Append(" db_apmedic = " + appu.db_apmedic + " , ");
+                    qry.Append(" db_apstudi = " + appu.db_apstudi + " , ");
 
                     if (uteRow.iniziali)
                     {
@@ -409,8 +409,8 @@ namespace AgendaSync
             if (service != null)
             {
                 Acl calAcl = service.Acl.List(ur.idcalendario).Execute();
-                CalendarListEntry therecal = service.CalendarList.Get(ur.idcalendario).Execute();
-                if (therecal != null)
+                CalendarListEntry voceCalendario = service.CalendarList.Get(ur.idcalendario).Execute();
+                if (voceCalendario != null)
                 {
                     string deletecal = service.Calendars.Delete(ur.idcalendario).Execute();
 
@@ -424,29 +424,29 @@ namespace AgendaSync
                     }
 
                     Google.Apis.Calendar.v3.Data.Calendar newcal = new Google.Apis.Calendar.v3.Data.Calendar();
-                    newcal.Summary = therecal.Summary;
-                    newcal.Description = therecal.Description ?? "";
-                    newcal.TimeZone = "Europe/Rome";
-                    Google.Apis.Calendar.v3.Data.Calendar newRecalend = service.Calendars.Insert(newcal).Execute();
+                    newcal.Summary = voceCalendario.Summary;
+                    newcal.Description = voceCalendario.Description ?? "";
+                    newcal.TimeZone = Program.timeZone;
+                    Google.Apis.Calendar.v3.Data.Calendar calendarioCreato = service.Calendars.Insert(newcal).Execute();
                     // salvo id calendario
-                    ur.idcalendario = newRecalend.Id;
-                    if (!string.IsNullOrEmpty(newRecalend.Summary))
-                        ur.calendario = newRecalend.Summary;
+                    ur.idcalendario = calendarioCreato.Id;
+                    if (!string.IsNullOrEmpty(calendarioCreato.Summary))
+                        ur.calendario = calendarioCreato.Summary;
 
-                    foreach (AclRule da in from x in calAcl.Items where x.Role != "owner" select x)
+                    foreach (AclRule regola in from x in calAcl.Items where x.Role != "owner" select x)
                     {
-                        var _insertReq = service.Acl.Insert(da, newRecalend.Id);
+                        var _insertReq = service.Acl.Insert(regola, calendarioCreato.Id);
                         _insertReq.SendNotifications = false;
                         _insertReq.Execute();
                     }
 
-                    if (newRecalend != null)
+                    if (calendarioCreato != null)
                     {
-                        CalendarListEntry rcal2 = service.CalendarList.Get(newRecalend.Id).Execute();
-                        rcal2.ColorId = therecal.ColorId;
-                        rcal2.BackgroundColor = therecal.BackgroundColor;
-                        rcal2.ForegroundColor = therecal.ForegroundColor;
-                        var aggiornaColore = service.CalendarList.Update(rcal2, newRecalend.Id);
+                        CalendarListEntry voceCalendarioCreato = service.CalendarList.Get(calendarioCreato.Id).Execute();
+                        voceCalendarioCreato.ColorId = voceCalendario.ColorId;
+                        voceCalendarioCreato.BackgroundColor = voceCalendario.BackgroundColor;
+                        voceCalendarioCreato.ForegroundColor = voceCalendario.ForegroundColor;
+                        var aggiornaColore = service.CalendarList.Update(voceCalendarioCreato, calendarioCreato.Id);
                         // The hex colours (auto-compile gives each doctor's calendar its own) are taken only with ColorRgbFormat.
                         aggiornaColore.ColorRgbFormat = true;
                         aggiornaColore.Execute();

@@ -33,11 +33,11 @@ namespace AgendaSync
             try
             {
                 Google.Apis.Calendar.v3.Data.Event eventCalendar;
-                DateTime DataEConsole = DateTime.Now;
-                // HotCont and DataEConsole start here and are kept up to date by ControlloQuota,
-                // which is called before every API call.
-                int HotCont = 0;
-                DataSetUser.appucaleRow Staap = null;
+                DateTime inizioBlocco = DateTime.Now;
+                // richiesteAlSecondo and inizioBlocco start here and are kept up to date by
+                // ControlloQuota, which is called before every API call.
+                int richiesteAlSecondo = 0;
+                DataSetUser.appucaleRow appucale = null;
 
                 #region Controllo appuntamenti medici non sincronizzati
                 bgWorker.ReportProgress(percentuale++, "Controllo appuntamenti medici non sincronizzati - " + DateTime.Now.ToString(dtFormat));
@@ -47,24 +47,24 @@ namespace AgendaSync
                 {
                     // The link row is matched on db_xxcode; with duplicates only the first is
                     // used.
-                    Staap = dataSetUser1.appucale.Where(x => x.db_xxcode == appu.db_xxcode).FirstOrDefault();
+                    appucale = dataSetUser1.appucale.Where(x => x.db_xxcode == appu.db_xxcode).FirstOrDefault();
                     // Both calendar id and event id are required because the Get and Update calls
                     // address the event by the pair.
-                    if (  Staap != null &&
-                            appu.db_apmedic != Staap.db_apmedic &&
-                            !String.IsNullOrEmpty(Staap.db_caidcal) &&
-                            !String.IsNullOrEmpty(Staap.db_caid) &&
+                    if (  appucale != null &&
+                            appu.db_apmedic != appucale.db_apmedic &&
+                            !String.IsNullOrEmpty(appucale.db_caidcal) &&
+                            !String.IsNullOrEmpty(appucale.db_caid) &&
                             dataSetConfig1.Utenti.Where(x => x.attivo && x.medico == appu.db_apmedic).Count() <= 0
                         )
                     {
                         try
                         {
-                            ControlloQuota(ref HotCont, ref DataEConsole);
+                            ControlloQuota(ref richiesteAlSecondo, ref inizioBlocco);
 
                             // The event lives in the calendar of the old doctor's account, which
                             // may be on another e-mail than the last calendar synced.
-                            var serviceCal = GUtils.GetService(dataSetConfig1.Utenti.First(x => x.idcalendario == Staap.db_caidcal.Trim()).email);
-                            getRequest = serviceCal.Events.Get(Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
+                            var serviceCal = GUtils.GetService(dataSetConfig1.Utenti.First(x => x.idcalendario == appucale.db_caidcal.Trim()).email);
+                            getRequest = serviceCal.Events.Get(appucale.db_caidcal.Trim(), appucale.db_caid.Trim());
 
                             getRequest.TimeZone = Program.timeZone;
 
@@ -81,34 +81,34 @@ namespace AgendaSync
                             eventCalendar.Status = "cancelled";
                             // The sequence is the stored db_caseque plus one, e.g. stored 3 sends
                             // 4.
-                            eventCalendar.Sequence = (int)Staap.db_caseque + 1;
+                            eventCalendar.Sequence = (int)appucale.db_caseque + 1;
 
-                            updateReq = serviceCal.Events.Update(eventCalendar, Staap.db_caidcal.Trim(), Staap.db_caid.Trim());
+                            updateReq = serviceCal.Events.Update(eventCalendar, appucale.db_caidcal.Trim(), appucale.db_caid.Trim());
 
                             eventCalendar = updateReq.Execute();
                             apCancellatiOn++;
 
                             // db_apmedic 0 marks a daily note rather than a doctor's appointment,
                             // so the messages and log columns differ.
-                            if (Staap.db_apmedic == 0)
+                            if (appucale.db_apmedic == 0)
                             {
-                                bgWorker.ReportProgress(percentuale++, string.Format("Nota cancellata online: {0} ", Staap.db_apdata));
+                                bgWorker.ReportProgress(percentuale++, string.Format("Nota cancellata online: {0} ", appucale.db_apdata));
                             }
                             else
                             {
-                                bgWorker.ReportProgress(percentuale++, string.Format("Appuntamento cancellato online: {0} ({1})", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")));
+                                bgWorker.ReportProgress(percentuale++, string.Format("Appuntamento cancellato online: {0} ({1})", appucale.db_apdescr.Trim(), appucale.db_apdata.ToString("dd/MM/yyyy")));
                             }
 
                             // The calendar is left empty in the log if no user has this doctor
                             // any more; the event is already cancelled online.
-                            if (Staap.db_apmedic == 0)
-                                dataSetLog1.LogSincro.AddLogSincroRow("Note giornaliere", dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault()?.calendario, "Cancellazione", "Google", "Note giornaliere", Staap.db_apdata.ToString("dd/MM/yyyy"), "", "", Staap.db_casumma != Staap.db_note);
+                            if (appucale.db_apmedic == 0)
+                                dataSetLog1.LogSincro.AddLogSincroRow("Note giornaliere", dataSetConfig1.Utenti.Where(x => x.medico == appucale.db_apmedic).FirstOrDefault()?.calendario, "Cancellazione", "Google", "Note giornaliere", appucale.db_apdata.ToString("dd/MM/yyyy"), "", "", appucale.db_casumma != appucale.db_note);
                             else
-                                dataSetLog1.LogSincro.AddLogSincroRow(dataSetConfigQuaderno1.AGENDAMEDICI.Where(x => x.db_code == Staap.db_apmedic).First().db_agmedesc, dataSetConfig1.Utenti.Where(x => x.medico == Staap.db_apmedic).FirstOrDefault()?.calendario
-                                    , "Cancellazione", "Google", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")
-                                    , Staap.db_aporein.ToString("00.00").Replace(",", ":"), Staap.db_aporeou.ToString("00.00").Replace(",", ":"), Staap.db_casumma != Staap.db_note);
+                                dataSetLog1.LogSincro.AddLogSincroRow(dataSetConfigQuaderno1.AGENDAMEDICI.Where(x => x.db_code == appucale.db_apmedic).First().db_agmedesc, dataSetConfig1.Utenti.Where(x => x.medico == appucale.db_apmedic).FirstOrDefault()?.calendario
+                                    , "Cancellazione", "Google", appucale.db_apdescr.Trim(), appucale.db_apdata.ToString("dd/MM/yyyy")
+                                    , appucale.db_aporein.ToString("00.00").Replace(",", ":"), appucale.db_aporeou.ToString("00.00").Replace(",", ":"), appucale.db_casumma != appucale.db_note);
 
-                            #region Elimino Staap
+                            #region Elimino appucale
                             // The link row is deleted only after the online update succeeds, so a
                             // failed cancel keeps it for the KO marking.
                             using (odbcConnectionUser = new OdbcConnection(GUtils.GetConnectionString(percorsoQuaderno + "USER", true, true, false)))
@@ -117,7 +117,7 @@ namespace AgendaSync
                                 qry.Append(" WHERE db_xxcode = ? ; ");
                                 odbcCmd = new OdbcCommand(qry.ToString(), odbcConnectionUser);
                                 odbcCmd.CommandType = System.Data.CommandType.Text;
-                                odbcCmd.Parameters.AddWithValue("db_xxcode", Staap.db_xxcode);
+                                odbcCmd.Parameters.AddWithValue("db_xxcode", appucale.db_xxcode);
                                 odbcConnectionUser.Open();
                                 odbcCmd.ExecuteNonQuery();
                             }
@@ -139,15 +139,15 @@ namespace AgendaSync
                             Program.logger.Error("Query: " + qry.ToString());
 
                             // ERRORE
-                            Staap.db_operaqu = 0;
-                            Staap.db_respons = "KO";
+                            appucale.db_operaqu = 0;
+                            appucale.db_respons = "KO";
 
                             using (odbcConnectionUser = new OdbcConnection(GUtils.GetConnectionString(percorsoQuaderno + "USER", true, true, false)))
                             {
                                 qry = new StringBuilder("UPDATE appucale SET ");
                                 // The sequence is advanced on failure as well, matching what was
                                 // sent if the update got through.
-                                qry.Append(" db_caseque  = " + Convert.ToInt32((Staap.db_caseque + 1)) + ",");
+                                qry.Append(" db_caseque  = " + Convert.ToInt32(appucale.db_caseque + 1) + ",");
                                 qry.Append(" db_operaqu  = 0,");
                                 qry.Append(" db_operaca  = 0 ,");
                                 // The error text is passed through SanificaPerDbf before being
@@ -157,18 +157,18 @@ namespace AgendaSync
                                 qry.Append(" WHERE db_xxcode = ? ; ");
                                 odbcCmd = new OdbcCommand(qry.ToString(), odbcConnectionUser);
                                 odbcCmd.CommandType = System.Data.CommandType.Text;
-                                odbcCmd.Parameters.AddWithValue("db_xxcode", Staap.db_xxcode);
+                                odbcCmd.Parameters.AddWithValue("db_xxcode", appucale.db_xxcode);
                                 odbcConnectionUser.Open();
                                 odbcCmd.ExecuteNonQuery();
                             }
 
-                            if (Staap.db_apmedic == 0)
+                            if (appucale.db_apmedic == 0)
                             {
-                                bgWorker.ReportProgress(percentuale++, string.Format("Errore cancellazione nota online: {0} ", Staap.db_apdata));
+                                bgWorker.ReportProgress(percentuale++, string.Format("Errore cancellazione nota online: {0} ", appucale.db_apdata));
                             }
                             else
                             {
-                                bgWorker.ReportProgress(percentuale++, string.Format("Errore cancellazione appuntamento online: {0} ({1})", Staap.db_apdescr.Trim(), Staap.db_apdata.ToString("dd/MM/yyyy")));
+                                bgWorker.ReportProgress(percentuale++, string.Format("Errore cancellazione appuntamento online: {0} ({1})", appucale.db_apdescr.Trim(), appucale.db_apdata.ToString("dd/MM/yyyy")));
                             }
                             bgWorker.ReportProgress(percentuale, exc.Message);
 
