@@ -641,22 +641,22 @@ namespace AgendaSync
 
             try
             {
-                int PosNome, spaziavanti, spacciSpazi, spacci, posDAta;
+                int PosNome, spaziavanti, doppiSpazi, spazi, posSpazio;
                 string nominativoSanificato = nominativo.Trim() + " ";
                 // The leading spaces are counted on the untrimmed input because the substrings
                 // below cut the original string, not the trimmed one.
                 spaziavanti = nominativo.Length - nominativo.TrimStart(' ').Length;
 
-                spacciSpazi = System.Text.RegularExpressions.Regex.Matches(nominativoSanificato.Trim(), "  ").Count;
-                spacci = System.Text.RegularExpressions.Regex.Matches(nominativoSanificato.Trim(), " ").Count;
-                posDAta = nominativoSanificato.IndexOf(" ");
+                doppiSpazi = System.Text.RegularExpressions.Regex.Matches(nominativoSanificato.Trim(), "  ").Count;
+                spazi = System.Text.RegularExpressions.Regex.Matches(nominativoSanificato.Trim(), " ").Count;
+                posSpazio = nominativoSanificato.IndexOf(" ");
 
                 PosNome = nominativoSanificato.IndexOf(" ");
-                if (spacci > 2 && posDAta >= 0)
+                if (spazi > 2 && posSpazio >= 0)
                 {
-                    if ((nominativoSanificato.Substring(posDAta)).Trim().IndexOf(" ") >= 0 || (nominativoSanificato.Substring(0, posDAta)).Trim().IndexOf(" ") >= 0)
+                    if ((nominativoSanificato.Substring(posSpazio)).Trim().IndexOf(" ") >= 0 || (nominativoSanificato.Substring(0, posSpazio)).Trim().IndexOf(" ") >= 0)
                     {
-                        PosNome = posDAta + spaziavanti;
+                        PosNome = posSpazio + spaziavanti;
                     }
                     else
                     {
@@ -673,7 +673,7 @@ namespace AgendaSync
                 // When there are two or more double spaces, or no space was found yet one part
                 // still contains a space, the split is treated as unreliable. The whole text goes
                 // into the surname slot and the name is set to a single space.
-                if (spacciSpazi >= 2 || (posDAta < 0 && (nomecognome[1].Trim().IndexOf(" ") >= 0 || nomecognome[0].Trim().IndexOf(" ") >= 0)))
+                if (doppiSpazi >= 2 || (posSpazio < 0 && (nomecognome[1].Trim().IndexOf(" ") >= 0 || nomecognome[0].Trim().IndexOf(" ") >= 0)))
                 {
                     nomecognome[1] = nominativo;
                     nomecognome[0] = " ";
@@ -714,18 +714,18 @@ namespace AgendaSync
                 {
                     string mystr = ret;
                     int pos = -100;
-                    int testardaggine = 0;
+                    int aCapo = 0;
                     do
                     {
                         pos = mystr.IndexOf(@"'+chr(13)+chr(10)+'");
 
                         if (pos > 0)
                         {
-                            testardaggine++;
+                            aCapo++;
                             // The marker is overwritten with 19 spaces, the marker's own length,
                             // so the positions in mystr keep matching those in ret.
                             mystr = mystr.Remove(pos, 19).Insert(pos, @"                   ");
-                            if (testardaggine > 20)
+                            if (aCapo > 20)
                             {
                                 mystr = ret.Substring(pos);
                                 ret = ret.Remove(pos);
