@@ -51,8 +51,8 @@ namespace AgendaSync
             this.numPassaggiCal = new System.Windows.Forms.NumericUpDown();
             this.impostazioniBindingSource = new System.Windows.Forms.BindingSource(this.components);
             this.label2 = new System.Windows.Forms.Label();
-            this.checkBox3 = new System.Windows.Forms.CheckBox();
-            this.checkBox2 = new System.Windows.Forms.CheckBox();
+            this.chkRidotto = new System.Windows.Forms.CheckBox();
+            this.chkMinimizza = new System.Windows.Forms.CheckBox();
             this.chkAutoSincro = new System.Windows.Forms.CheckBox();
             this.label3 = new System.Windows.Forms.Label();
             this.txtSecondi = new System.Windows.Forms.TextBox();
@@ -328,8 +328,8 @@ namespace AgendaSync
             | System.Windows.Forms.AnchorStyles.Right)));
             this.groupBox2.Controls.Add(this.numPassaggiCal);
             this.groupBox2.Controls.Add(this.label2);
-            this.groupBox2.Controls.Add(this.checkBox3);
-            this.groupBox2.Controls.Add(this.checkBox2);
+            this.groupBox2.Controls.Add(this.chkRidotto);
+            this.groupBox2.Controls.Add(this.chkMinimizza);
             this.groupBox2.Controls.Add(this.chkAutoSincro);
             this.groupBox2.Controls.Add(this.label3);
             this.groupBox2.Controls.Add(this.txtSecondi);
@@ -382,27 +382,27 @@ namespace AgendaSync
             this.label2.TabIndex = 11;
             this.label2.Text = "Leggi su calendar ogni N passaggi";
             // 
-            // checkBox3
+            // chkRidotto
             // 
-            this.checkBox3.AutoSize = true;
-            this.checkBox3.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.impostazioniBindingSource, "ridotto", true));
-            this.checkBox3.Location = new System.Drawing.Point(379, 141);
-            this.checkBox3.Name = "checkBox3";
-            this.checkBox3.Size = new System.Drawing.Size(194, 19);
-            this.checkBox3.TabIndex = 10;
-            this.checkBox3.Text = "finestra in modalità compressa";
-            this.checkBox3.UseVisualStyleBackColor = true;
+            this.chkRidotto.AutoSize = true;
+            this.chkRidotto.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.impostazioniBindingSource, "ridotto", true));
+            this.chkRidotto.Location = new System.Drawing.Point(379, 141);
+            this.chkRidotto.Name = "chkRidotto";
+            this.chkRidotto.Size = new System.Drawing.Size(194, 19);
+            this.chkRidotto.TabIndex = 10;
+            this.chkRidotto.Text = "finestra in modalità compressa";
+            this.chkRidotto.UseVisualStyleBackColor = true;
             // 
-            // checkBox2
+            // chkMinimizza
             // 
-            this.checkBox2.AutoSize = true;
-            this.checkBox2.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.impostazioniBindingSource, "minimizza", true));
-            this.checkBox2.Location = new System.Drawing.Point(204, 141);
-            this.checkBox2.Name = "checkBox2";
-            this.checkBox2.Size = new System.Drawing.Size(139, 19);
-            this.checkBox2.TabIndex = 9;
-            this.checkBox2.Text = "minimizza la finestra";
-            this.checkBox2.UseVisualStyleBackColor = true;
+            this.chkMinimizza.AutoSize = true;
+            this.chkMinimizza.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.impostazioniBindingSource, "minimizza", true));
+            this.chkMinimizza.Location = new System.Drawing.Point(204, 141);
+            this.chkMinimizza.Name = "chkMinimizza";
+            this.chkMinimizza.Size = new System.Drawing.Size(139, 19);
+            this.chkMinimizza.TabIndex = 9;
+            this.chkMinimizza.Text = "minimizza la finestra";
+            this.chkMinimizza.UseVisualStyleBackColor = true;
             // 
             // chkAutoSincro
             // 
@@ -603,8 +603,8 @@ namespace AgendaSync
         private System.Windows.Forms.TextBox txtSecondi;
         private System.Windows.Forms.Label lblSecondiSincro;
         private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.CheckBox checkBox3;
-        private System.Windows.Forms.CheckBox checkBox2;
+        private System.Windows.Forms.CheckBox chkRidotto;
+        private System.Windows.Forms.CheckBox chkMinimizza;
         private System.Windows.Forms.CheckBox chkAutoSincro;
         private System.Windows.Forms.BindingSource impostazioniBindingSource;
         private DataSetConfigQuaderno dataSetConfigQuaderno1;

@@ -250,7 +250,7 @@ namespace AgendaSync
                                 // gives "Agenda_Dr_X_Y".
                                 calendar.Summary = string.Format("Agenda_{0}", r.db_agmedesc.Trim().Replace(" ", "_"));
                                 calendar.Description = "Agenda sincronizzata con Quaderno Elettronico";
-                                calendar.TimeZone = "Europe/Rome";
+                                calendar.TimeZone = Program.timeZone;
 
                                 // Each calendar is created on the server before its row is added,
                                 // and the file is written only after the loop, so an exception
@@ -278,12 +278,12 @@ namespace AgendaSync
                                 {
                                     var calList = service.CalendarList.Get(calendarInsert.Id).Execute();
                                     calList.BackgroundColor = string.Format("#{0:X2}{1:X2}{2:X2}", int.Parse(rgb[0]), int.Parse(rgb[1]), int.Parse(rgb[2]));
-                                    calList.ForegroundColor = String.Format("#{0}", "ffffff");
+                                    calList.ForegroundColor = "#ffffff";
                                     var clupd = service.CalendarList.Update(calList, calendarInsert.Id);
                                     // Without ColorRgbFormat the service ignores the hex
                                     // BackgroundColor and ForegroundColor values set above.
                                     clupd.ColorRgbFormat = true;
-                                    var calListen = clupd.Execute();
+                                    clupd.Execute();
                                 }
                             }
                             if (!dataSetConfig.HasErrors)

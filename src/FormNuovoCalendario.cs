@@ -30,7 +30,7 @@ namespace AgendaSync
                 if (service == null) return;
                 var calendar = new Google.Apis.Calendar.v3.Data.Calendar();
                 calendar.Summary = txtNome.Text.Trim();
-                calendar.TimeZone = "Europe/Rome";
+                calendar.TimeZone = Program.timeZone;
                 calendar = service.Calendars.Insert(calendar).Execute();
                 dataSetConfigQuaderno.Calendari.AddCalendariRow(calendar.Id, calendar.Summary);
                 newCalId = calendar.Id;

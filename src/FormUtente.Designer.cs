@@ -53,10 +53,10 @@ namespace AgendaSync
             this.cmbGruppi = new System.Windows.Forms.ComboBox();
             this.bindingSourceGruppi = new System.Windows.Forms.BindingSource(this.components);
             this.label8 = new System.Windows.Forms.Label();
-            this.checkBox4 = new System.Windows.Forms.CheckBox();
-            this.checkBox3 = new System.Windows.Forms.CheckBox();
+            this.chkFornitori = new System.Windows.Forms.CheckBox();
+            this.chkRubrica = new System.Windows.Forms.CheckBox();
             this.label7 = new System.Windows.Forms.Label();
-            this.checkBox2 = new System.Windows.Forms.CheckBox();
+            this.chkPazienti = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.utentiBindingSource)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataSetConfig)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataSetConfigQuaderno1)).BeginInit();
@@ -406,7 +406,7 @@ namespace AgendaSync
             this.chkEsporta.TabIndex = 19;
             this.chkEsporta.Text = "esportazione attiva";
             this.chkEsporta.UseVisualStyleBackColor = true;
-            this.chkEsporta.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.chkEsporta.CheckedChanged += new System.EventHandler(this.chkEsporta_CheckedChanged);
             // 
             // panel4
             // 
@@ -416,10 +416,10 @@ namespace AgendaSync
             this.panel4.Controls.Add(this.cmbGruppi);
             this.panel4.Controls.Add(this.btnAggiornaGruppi);
             this.panel4.Controls.Add(this.label8);
-            this.panel4.Controls.Add(this.checkBox4);
-            this.panel4.Controls.Add(this.checkBox3);
+            this.panel4.Controls.Add(this.chkFornitori);
+            this.panel4.Controls.Add(this.chkRubrica);
             this.panel4.Controls.Add(this.label7);
-            this.panel4.Controls.Add(this.checkBox2);
+            this.panel4.Controls.Add(this.chkPazienti);
             this.panel4.Location = new System.Drawing.Point(12, 257);
             this.panel4.Name = "panel4";
             this.panel4.Size = new System.Drawing.Size(480, 83);
@@ -452,27 +452,27 @@ namespace AgendaSync
             this.label8.TabIndex = 23;
             this.label8.Text = "Etichette Gruppi";
             // 
-            // checkBox4
+            // chkFornitori
             // 
-            this.checkBox4.AutoSize = true;
-            this.checkBox4.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.utentiBindingSource, "espfornitori", true));
-            this.checkBox4.Location = new System.Drawing.Point(231, 57);
-            this.checkBox4.Name = "checkBox4";
-            this.checkBox4.Size = new System.Drawing.Size(63, 17);
-            this.checkBox4.TabIndex = 22;
-            this.checkBox4.Text = "Fornitori";
-            this.checkBox4.UseVisualStyleBackColor = true;
+            this.chkFornitori.AutoSize = true;
+            this.chkFornitori.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.utentiBindingSource, "espfornitori", true));
+            this.chkFornitori.Location = new System.Drawing.Point(231, 57);
+            this.chkFornitori.Name = "chkFornitori";
+            this.chkFornitori.Size = new System.Drawing.Size(63, 17);
+            this.chkFornitori.TabIndex = 22;
+            this.chkFornitori.Text = "Fornitori";
+            this.chkFornitori.UseVisualStyleBackColor = true;
             // 
-            // checkBox3
+            // chkRubrica
             // 
-            this.checkBox3.AutoSize = true;
-            this.checkBox3.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.utentiBindingSource, "esprubrica", true));
-            this.checkBox3.Location = new System.Drawing.Point(162, 57);
-            this.checkBox3.Name = "checkBox3";
-            this.checkBox3.Size = new System.Drawing.Size(63, 17);
-            this.checkBox3.TabIndex = 21;
-            this.checkBox3.Text = "Rubrica";
-            this.checkBox3.UseVisualStyleBackColor = true;
+            this.chkRubrica.AutoSize = true;
+            this.chkRubrica.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.utentiBindingSource, "esprubrica", true));
+            this.chkRubrica.Location = new System.Drawing.Point(162, 57);
+            this.chkRubrica.Name = "chkRubrica";
+            this.chkRubrica.Size = new System.Drawing.Size(63, 17);
+            this.chkRubrica.TabIndex = 21;
+            this.chkRubrica.Text = "Rubrica";
+            this.chkRubrica.UseVisualStyleBackColor = true;
             // 
             // label7
             // 
@@ -483,16 +483,16 @@ namespace AgendaSync
             this.label7.TabIndex = 20;
             this.label7.Text = "Esporto contatti:";
             // 
-            // checkBox2
+            // chkPazienti
             // 
-            this.checkBox2.AutoSize = true;
-            this.checkBox2.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.utentiBindingSource, "esppazienti", true));
-            this.checkBox2.Location = new System.Drawing.Point(93, 57);
-            this.checkBox2.Name = "checkBox2";
-            this.checkBox2.Size = new System.Drawing.Size(63, 17);
-            this.checkBox2.TabIndex = 19;
-            this.checkBox2.Text = "Pazienti";
-            this.checkBox2.UseVisualStyleBackColor = true;
+            this.chkPazienti.AutoSize = true;
+            this.chkPazienti.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.utentiBindingSource, "esppazienti", true));
+            this.chkPazienti.Location = new System.Drawing.Point(93, 57);
+            this.chkPazienti.Name = "chkPazienti";
+            this.chkPazienti.Size = new System.Drawing.Size(63, 17);
+            this.chkPazienti.TabIndex = 19;
+            this.chkPazienti.Text = "Pazienti";
+            this.chkPazienti.UseVisualStyleBackColor = true;
             // 
             // FormUtente
             // 
@@ -561,10 +561,10 @@ namespace AgendaSync
         private System.Windows.Forms.Label label6;
         private System.Windows.Forms.Panel panel4;
         private System.Windows.Forms.CheckBox chkEsporta;
-        private System.Windows.Forms.CheckBox checkBox4;
-        private System.Windows.Forms.CheckBox checkBox3;
+        private System.Windows.Forms.CheckBox chkFornitori;
+        private System.Windows.Forms.CheckBox chkRubrica;
         private System.Windows.Forms.Label label7;
-        private System.Windows.Forms.CheckBox checkBox2;
+        private System.Windows.Forms.CheckBox chkPazienti;
         private System.Windows.Forms.BindingSource bindingSourceGruppi;
         private System.Windows.Forms.ComboBox cmbGruppi;
         private System.Windows.Forms.Label label8;

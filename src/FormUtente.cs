@@ -39,7 +39,7 @@ namespace AgendaSync
             cmbStudio.DataSource = dataSetConfigQuaderno1.AGENDASTUDI;
             cmbStudio.DisplayMember = "db_agstdescr";
             // Mono's Binding drops formattingEnabled and throws on a null flag: show it unchecked.
-            foreach (var chk in new[] { chkTelefono, chkIniziali, chkAttivo, chkEsporta, checkBox2, checkBox3, checkBox4 }) chk.DataBindings["Checked"].NullValue = false;
+            foreach (var chk in new[] { chkTelefono, chkIniziali, chkAttivo, chkEsporta, chkPazienti, chkRubrica, chkFornitori }) chk.DataBindings["Checked"].NullValue = false;
             // The binding sources are repointed from the designer's own dataset instances to the
             // caller's, so edits land in the dataset passed in.
             this.utentiBindingSource.DataSource = dataSetConfig.Utenti;
@@ -422,7 +422,7 @@ namespace AgendaSync
                 panelTopAppuntamenti.BackColor = SystemColors.ControlDark;
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void chkEsporta_CheckedChanged(object sender, EventArgs e)
         {
             // The header colour shows whether export is enabled.
             if (chkEsporta.Checked) panelTopContatti.BackColor = Color.YellowGreen;

@@ -98,7 +98,7 @@ namespace AgendaSync.Tests
                 passaggi.UpButton();
                 passaggi.UpButton();
                 Schermo.Campo<CheckBox>(f, "chkAutoSincro").Checked = true;
-                Schermo.Campo<CheckBox>(f, "checkBox3").Checked = false;
+                Schermo.Campo<CheckBox>(f, "chkRidotto").Checked = false;
                 Schermo.Campo<TextBox>(f, "txtPercorso").Text = percorso;
                 Schermo.Clic(f, "btnSalva");
             });
@@ -194,7 +194,7 @@ namespace AgendaSync.Tests
                 else if (f is FormUtente && !caselleVuote)
                 {
                     // The source row's export flags are null: shown unchecked.
-                    caselleVuote = !Schermo.Campo<CheckBox>(f, "checkBox2").Checked && !Schermo.Campo<CheckBox>(f, "checkBox3").Checked;
+                    caselleVuote = !Schermo.Campo<CheckBox>(f, "chkPazienti").Checked && !Schermo.Campo<CheckBox>(f, "chkRubrica").Checked;
                     Schermo.Clic(f, "btnChiudi");
                 }
                 else if (f is FormUtente)
