@@ -170,8 +170,8 @@ namespace AgendaSync
                     // The server copy is refreshed on every start. The monthly and weekly copies
                     // sit next to the local file.
                     File.Copy(Program.fileConfig, Program.pathServer + @"CONFIG\GOCASYNC.PIX", true);
-                    FileInfo backMensFile = new FileInfo(Program.fileConfig + ".mensile.bck");
-                    if (!backMensFile.Exists)
+                    FileInfo fileBackup = new FileInfo(Program.fileConfig + ".mensile.bck");
+                    if (!fileBackup.Exists)
                     {
                         File.Copy(Program.fileConfig, Program.fileConfig + ".mensile.bck", true);
                     }
@@ -180,14 +180,14 @@ namespace AgendaSync
                         // Only the month number is compared. The monthly copy is rewritten the
                         // first time the program starts in a month different from the copy's last
                         // write.
-                        if (DateTime.Now.Month != backMensFile.LastWriteTime.Month)
+                        if (DateTime.Now.Month != fileBackup.LastWriteTime.Month)
                         {
                             File.Copy(Program.fileConfig, Program.fileConfig + ".mensile.bck", true);
                         }
                     }
 
-                    backMensFile = new FileInfo(Program.fileConfig + ".settimanale.bck");
-                    if (!backMensFile.Exists)
+                    fileBackup = new FileInfo(Program.fileConfig + ".settimanale.bck");
+                    if (!fileBackup.Exists)
                     {
                         File.Copy(Program.fileConfig, Program.fileConfig + ".settimanale.bck", true);
                     }
@@ -196,7 +196,7 @@ namespace AgendaSync
                         // && binds tighter than ||. The weekly copy is refreshed when more than 6
                         // days have passed in the same year, or whenever the year has changed. For
                         // example, a copy written on day 10 is replaced on day 17 or later.
-                        if (DateTime.Now.Year == backMensFile.LastWriteTime.Year && DateTime.Now.DayOfYear - backMensFile.LastWriteTime.DayOfYear > 6 || DateTime.Now.Year != backMensFile.LastWriteTime.Year)
+                        if (DateTime.Now.Year == fileBackup.LastWriteTime.Year && DateTime.Now.DayOfYear - fileBackup.LastWriteTime.DayOfYear > 6 || DateTime.Now.Year != fileBackup.LastWriteTime.Year)
                         {
                             File.Copy(Program.fileConfig, Program.fileConfig + ".settimanale.bck", true);
                         }
@@ -246,8 +246,6 @@ namespace AgendaSync
             lblTotCanc.Text = "0";
 
             errIns = errMod = errCanc = 0;
-
-            errMsg = "";
 
             dataSetLog1.Clear();
         }
@@ -400,11 +398,8 @@ namespace AgendaSync
                 }
                 else if (Program.isManuale && errIns + errMod + errCanc == 0)
                 {
-                    DialogResult inpResult;
                     // Only a fully successful manual run offers to close the window.
-                    inpResult = MessageBox.Show("Procedura di sincronizzazione completata correttamente! Chiudo la schermata di sincronizzazione?", Program.msgBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.None);
-
-                    if (inpResult == DialogResult.Yes)
+                    if (MessageBox.Show("Procedura di sincronizzazione completata correttamente! Chiudo la schermata di sincronizzazione?", Program.msgBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.None) == DialogResult.Yes)
                     {
                         Close();
                     }

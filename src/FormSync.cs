@@ -50,7 +50,6 @@ namespace AgendaSync
         private string telefono;
         private string note;
         private string noteTmp;
-        private string errMsg;
         private string[] noteArray;
 
         private bool resettaTutto = false;
@@ -61,7 +60,6 @@ namespace AgendaSync
         private OdbcCommand odbcCmd;
 
         private bool result;
-        private bool insert;
         private bool syncError;
         private bool caricato;
 
@@ -171,7 +169,7 @@ namespace AgendaSync
 
             // The 15 icon frames must exist on disk; a missing file throws during Load. The debug
             // build reads them relative to the working directory.
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < icoNotify.Length; i++)
             {
                 if (Program.isDebug)
                     icoNotify[i] = new Icon(string.Format(@"img\agesync_{0}.ico", i + 1));
@@ -236,7 +234,7 @@ namespace AgendaSync
             currentIcon++;
             // The index wraps at the array length of 15, so the tray icon cycles through the
             // frames.
-            if (currentIcon == 15)
+            if (currentIcon == icoNotify.Length)
             {
                 currentIcon = 0;
             }
@@ -363,7 +361,6 @@ namespace AgendaSync
                         if (studi < 2) { studi = 2; }
                         else if (studi > 20) { studi = 20; }
 
-                        i = 1;
                         i = 1;
                         while (i <= studi)
                         {
@@ -605,7 +602,7 @@ namespace AgendaSync
                 if (dataSetDati1.pazienti.HasErrors)
                 {
                     errMsg = String.Empty;
-                    DataRow[] oggErr = (DataRow[])dataSetDati1.pazienti.GetErrors();
+                    DataRow[] oggErr = dataSetDati1.pazienti.GetErrors();
 
                     foreach (DataRow item in oggErr)
                     {
