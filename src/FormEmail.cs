@@ -1,9 +1,6 @@
 using System;
-using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Google.Apis.Auth.OAuth2;
-using Google.Apis.Util.Store;
 
 namespace AgendaSync
 {
@@ -26,25 +23,7 @@ namespace AgendaSync
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
-                UserCredential credential = null;
-                using (var stream = new FileStream(Program.pathCredenziali + "credentials.json", FileMode.Open, FileAccess.Read))
-                {
-                    var t = new Thread(() =>
-                    {
-                        credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
-                            GoogleClientSecrets.Load(stream).Secrets,
-                            Program.Scopes,
-                            txtEmail.Text.Trim(),
-                            CancellationToken.None,
-                            new FileDataStore(Program.pathCredenziali + "token.json", true)).Result;
-                    });
-                    t.Start();
-                    if (!t.Join(120000))
-                    {
-                        t.Abort();
-                        throw new Exception("Timeout exception..!!!");
-                    }
-                }
+                var credential = GUtils.Autorizza(txtEmail.Text.Trim(), Program.Scopes, "token.json");
                 if (credential == null) throw new Exception("le credenziali non sono valide!");
                 ReturnEmail = txtEmail.Text.Trim();
                 ReturnCredential = credential;

@@ -17,46 +17,53 @@ namespace AgendaSync
 {
     internal static class GUtils
     {
-        internal static CalendarService GetService(string gmail)
+        /// <summary>
+        /// Signs gmail in with the given scopes, its token kept in the store folder beside the exe.
+        /// </summary>
+        internal static UserCredential Autorizza(string gmail, string[] scopes, string tokenStore)
         {
             UserCredential credential = null;
-            CalendarService svc = null;
             Exception errore = null;
+            // The stream is read inside the thread, so it has to stay open until Join returns.
+            // That is why the using block wraps both the thread start and the wait.
+            using (var stream = new FileStream(Program.pathCredenziali + "credentials.json", FileMode.Open, FileAccess.Read))
+            {
+                // Authorization runs on a separate foreground thread so that the wait for the
+                // browser sign-in can be limited to 120 seconds by Join. If the limit is
+                // reached, the thread is aborted and the timeout is thrown to the caller; so is a
+                // failed sign-in, taken from the thread once it has ended.
+                var t = new Thread(() =>
+                {
+                    try
+                    {
+                        credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
+                            GoogleClientSecrets.Load(stream).Secrets,
+                            scopes,
+                            gmail,
+                            CancellationToken.None,
+                            new FileDataStore(Program.pathCredenziali + tokenStore, true)).Result;
+                    }
+                    catch (Exception ex) { errore = ex is AggregateException ? ex.InnerException : ex; }
+                }
+                );
+                t.IsBackground = false;
+                t.Start();
+                if (!t.Join(120000))
+                {
+                    t.Abort();
+                    throw new Exception("Timeout exception..!!!");
+                }
+                if (errore != null) throw errore;
+            }
+            return credential;
+        }
+
+        internal static CalendarService GetService(string gmail)
+        {
+            CalendarService svc = null;
             try
             {
-                var stream = new FileStream(Program.pathCredenziali + "credentials.json", FileMode.Open, FileAccess.Read);
-
-                // The stream is read inside the thread, so it has to stay open until Join returns.
-                // That is why the using block wraps both the thread start and the wait.
-                using (stream)
-                {
-                    // Authorization runs on a separate foreground thread so that the wait for the
-                    // browser sign-in can be limited to 120 seconds by Join. If the limit is
-                    // reached, the thread is aborted and the timeout is reported through the catch
-                    // below; so is a failed sign-in, taken from the thread once it has ended.
-                    var t = new Thread(() =>
-                    {
-                        try
-                        {
-                            credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
-                                GoogleClientSecrets.Load(stream).Secrets,
-                                Program.Scopes,
-                                gmail,
-                                CancellationToken.None,
-                                new FileDataStore(Program.pathCredenziali + "token.json", true)).Result;
-                        }
-                        catch (Exception ex) { errore = ex is AggregateException ? ex.InnerException : ex; }
-                    }
-                    );
-                    t.IsBackground = false;
-                    t.Start();
-                    if (!t.Join(120000))
-                    {
-                        t.Abort();
-                        throw new Exception("Timeout exception..!!!");
-                    }
-                    if (errore != null) throw errore;
-                }
+                var credential = Autorizza(gmail, Program.Scopes, "token.json");
 
                 if (credential != null)
                 {
@@ -83,38 +90,10 @@ namespace AgendaSync
 
         internal static PeopleServiceService GetPeopleService(string gmail)
         {
-            UserCredential credential = null;
             PeopleServiceService svc = null;
-            Exception errore = null;
             try
             {
-                var stream = new FileStream(Program.pathCredenziali + "credentials.json", FileMode.Open, FileAccess.Read);
-
-                using (stream)
-                {
-                    var t = new Thread(() =>
-                    {
-                        try
-                        {
-                            credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
-                                GoogleClientSecrets.Load(stream).Secrets,
-                                Program.ScopesPeople,
-                                gmail,
-                                CancellationToken.None,
-                                new FileDataStore(Program.pathCredenziali + "tokenPeople.json", true)).Result;
-                        }
-                        catch (Exception ex) { errore = ex is AggregateException ? ex.InnerException : ex; }
-                    }
-                    );
-                    t.IsBackground = false;
-                    t.Start();
-                    if (!t.Join(120000))
-                    {
-                        t.Abort();
-                        throw new Exception("Timeout exception..!!!");
-                    }
-                    if (errore != null) throw errore;
-                }
+                var credential = Autorizza(gmail, Program.ScopesPeople, "tokenPeople.json");
 
                 if (credential != null)
                 {

@@ -218,10 +218,17 @@ namespace AgendaSync.Tests
         public void Account_EmailSenzaAccesso_ErroreMostratoSenzaChiudereIlProgramma()
         {
             // An e-mail never signed in: no browser can take the sign-in here, so authorization fails.
-            bool apertaDopo = false;
+            bool apertaDopo = false, emailApertaDopo = false;
             var messaggi = Configura("M4G3_5YNC", f =>
             {
-                if (f is Config) { Schermo.Clic(f, "btnNuovo"); Schermo.Clic(f, "btnChiudi"); }
+                if (f is Config) { Schermo.Clic(f, "btnNuovo"); Schermo.Clic(f, "btnAutoCompila"); Schermo.Clic(f, "btnChiudi"); }
+                else if (f is FormEmail)
+                {
+                    Schermo.Campo<TextBox>(f, "txtEmail").Text = "mai.entrato@gmail.com";
+                    Schermo.Clic(f, "btnOk");
+                    emailApertaDopo = f.Visible;
+                    Schermo.Clic(f, "btnAnnulla");
+                }
                 else if (f is FormUtente)
                 {
                     Schermo.Campo<TextBox>(f, "txtGmail").Text = "mai.entrato@gmail.com";
@@ -232,6 +239,7 @@ namespace AgendaSync.Tests
                 }
             });
             Assert.True(apertaDopo, "la finestra dell'account resta aperta");
+            Assert.True(emailApertaDopo, "la finestra dell'e-mail dell'auto-compilazione resta aperta");
             Assert.Contains(messaggi, m => m.Contains("Errore di accesso al servizio Google Calendar"));
             Assert.Contains(messaggi, m => m.Contains("Errore di accesso al servizio Google People API"));
         }
